@@ -1,0 +1,14 @@
+using System.Windows;
+
+namespace LineArray
+{
+	public partial class Home_Rename_Window : Window
+	{
+		public Home_Rename_Window()
+		{
+			InitializeComponent();
+			// Puts the caret in the name box so typing can start at once.
+			this.textBox.Focus();
+		}
+	}
+}
