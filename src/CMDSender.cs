@@ -17,11 +17,11 @@ namespace LineArray
         {
             // 13 is the frame size with no data: 11 header bytes, the checksum and the tail.
             int MYPROTOCOLLENGTH = 13;
-            LCommand m_comm = new LCommand(MYPROTOCOLLENGTH, 89);
-            m_comm.ID_Machine = 22;
-            m_comm.Device_ID = 4096;
+            ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, 89);
+            m_comm.Mechine = 22;
+            m_comm.Lay = 4096;
             Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
-            sendBT =m_comm.getPackage_withoutDataArray();
+            sendBT =m_comm.getPackage();
             // The checksum is the XOR of every byte except the checksum slot at length-2, tail
             // included. Skipping that slot means whatever it held before does not affect the
             // result.
@@ -204,9 +204,9 @@ namespace LineArray
         public static void sendCMD_SavePresetWithName(byte[] factoryData)
         {
             int MYPROTOCOLLENGTH = 13+factoryData.Length;
-            LCommand m_comm = new LCommand(MYPROTOCOLLENGTH, 0x10);
-            m_comm.ID_Machine = 22;
-            m_comm.Device_ID = 4096;
+            ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, 0x10);
+            m_comm.Mechine = 22;
+            m_comm.Lay = 4096;
             Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
             sendBT = m_comm.getPackage_withDataArray(factoryData);
             Byte checkSum = sendBT[0];
@@ -226,9 +226,9 @@ namespace LineArray
         public static void sendCMD_LimitData(byte[] LimitData)
         {
             int MYPROTOCOLLENGTH = 13 + LimitData.Length;
-            LCommand m_comm = new LCommand(MYPROTOCOLLENGTH, 0x05);
-            m_comm.ID_Machine = 22;
-            m_comm.Device_ID = 4096;
+            ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, 0x05);
+            m_comm.Mechine = 22;
+            m_comm.Lay = 4096;
             Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
             sendBT = m_comm.getPackage_withDataArray(LimitData);
             Byte checkSum = sendBT[0];
@@ -271,9 +271,9 @@ namespace LineArray
         {
             // Two data bytes, so the frame is 15 bytes.
             int MYPROTOCOLLENGTH =1*2 +13;
-            LCommand m_comm = new LCommand(MYPROTOCOLLENGTH, 0x0F);
-            m_comm.ID_Machine = 22;
-            m_comm.Device_ID = 4096;
+            ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, 0x0F);
+            m_comm.Mechine = 22;
+            m_comm.Lay = 4096;
             Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
             Byte[] bArray = new Byte[1*2];
             // chindex goes first and delayt second; this is the order on the wire.
@@ -297,9 +297,9 @@ namespace LineArray
         public static void sendCMD_DeletePreset(byte presetType, byte presetindex)
         {
             int MYPROTOCOLLENGTH =1*2 +13;
-            LCommand m_comm = new LCommand(MYPROTOCOLLENGTH, 0x09);
-            m_comm.ID_Machine = 22;
-            m_comm.Device_ID = 4096;
+            ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, 0x09);
+            m_comm.Mechine = 22;
+            m_comm.Lay = 4096;
             Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
             Byte[] bArray = new Byte[1*2];
             bArray[0] = presetType;
@@ -322,9 +322,9 @@ namespace LineArray
         public static void sendCMD_LoadPreset_FromDev_List(byte presetType, byte presetindex)
         {
             int MYPROTOCOLLENGTH = 1*2 +13;
-            LCommand m_comm = new LCommand(MYPROTOCOLLENGTH,0x11);
-            m_comm.ID_Machine = 22;
-            m_comm.Device_ID = 4096;
+            ByteX m_comm = new ByteX(MYPROTOCOLLENGTH,0x11);
+            m_comm.Mechine = 22;
+            m_comm.Lay = 4096;
             Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
             Byte[] bArray = new Byte[1*2];
             bArray[0] = presetType;

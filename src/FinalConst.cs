@@ -20,8 +20,6 @@ using System.Xml.Serialization;
 using System.Xml.XPath;
 using System.ComponentModel;
 using System.Xml.Xsl;
-using LedControl;
-using Lib.Controls.MyControls;
 namespace LineArray
 {
     /// 所有矩阵数据都按列存储
@@ -290,6 +288,8 @@ namespace LineArray
         public const Int32 CMD_CL4_TOOL_UPDATE_STOP = 0xE0; //和机头的升级总停止命令一致
         public const Int32 CMD_CL4_TOOL_DO_PROGRAM = 0xF0; //和机头的升级总执行命令一致
         public const Int32 CMD_CL4_TOOL_FINISH_PROGRAM = 0xF1; //和机头的升级总装载对应命令一致
+        public const Int32 CMD_CL4_TOOL_ENTER_BOOT = 0xEB;
+        public const Int32 CMD_CL4_TOOL_UNKNOWED = 0xEA;
 
         public const Int32 CMD_TOOL_RENAME = 29;
         //复制声道成功。
@@ -367,6 +367,10 @@ namespace LineArray
         public const Int32 LEN_DeviceName = 16;
         public const Int32 USER_EQ_Max = 10;//用户方案E了段，EQ编辑区适应 
         public const Int32 FACTORY_EQ_Max = 8;//用户方案E了段，EQ编辑区适应 
+        /// <summary>
+        /// 每个通道CHEdit的EQ段数
+        /// </summary>
+        public const Int32 BANDCOUNT_10 = 10;
 
 
         /// <summary>

@@ -9,7 +9,7 @@ using System.Windows.Controls;
 using System.Net.NetworkInformation;
 using System.Windows.Threading;
 
-using CommLibrary.NetCilent;
+using static CommLibrary.NetCilent;
 
 using System.Windows.Input;
 

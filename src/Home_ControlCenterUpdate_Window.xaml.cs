@@ -7,9 +7,8 @@ using Microsoft.Win32;
 using System.IO;
 using System.Windows.Controls;
 using System.Timers;
-using CommLibrary.NetCilent;
+using static CommLibrary.NetCilent;
 
-using XLEDSoftware;
 using LineArray.Tool;
 using System.Diagnostics;
 

@@ -164,34 +164,34 @@ namespace LineArray
             switch (CMD)
             {
 
-                case FinalConst.CMD_TOOL_UPDATE_READY:
+                case FinalConst.CMD_MECHINE_TOOL_UPDATE_READY:
                     {
-                        Debug.WriteLine("FinalConst.CMD_TOOL_UPDATE_READY:");
+                        Debug.WriteLine("FinalConst.CMD_MECHINE_TOOL_UPDATE_READY:");
                         ntimer.Enabled = false;
                         break;
                     }
-                case FinalConst.CMD_TOOL_UPDATE_RESET:
+                case FinalConst.CMD_MECHINE_TOOL_UPDATE_RESET:
 
                     {
-                        Debug.WriteLine("FinalConst.CMD_TOOL_UPDATE_RESET:");
+                        Debug.WriteLine("FinalConst.CMD_MECHINE_TOOL_UPDATE_RESET:");
                         ntimer.Enabled = true;
                         break;
                     }
 
 
-                case FinalConst.CMD_TOOL_UPDATE_STOP:
+                case FinalConst.CMD_MECHINE_TOOL_UPDATE_STOP:
                     {
-                        Debug.WriteLine("FinalConst.CMD_TOOL_UPDATE_STOP:");
+                        Debug.WriteLine("FinalConst.CMD_MECHINE_TOOL_UPDATE_STOP:");
                         Tool.Tool_XCoreData.sendCMD_UpdateStop_Mechine();
 
                         break;
                     }
 
-                case FinalConst.CMD_TOOL_DO_PROGRAM:
+                case FinalConst.CMD_MECHINE_TOOL_DO_PROGRAM:
                     {
                         // Block requests that arrive with no file loaded are ignored.
                         if (!onlineUdata) return;
-                        Debug.WriteLine("FinalConst.CMD_TOOL_DO_PROGRAM:");
+                        Debug.WriteLine("FinalConst.CMD_MECHINE_TOOL_DO_PROGRAM:");
                         // The device names the block it wants in byte 11, so the index is 0 to
                         // 255. With 10 blocks, a request for block 4 shows (4 + 1) / 10 * 100 = 50
                         // %.
@@ -230,7 +230,7 @@ namespace LineArray
                     }
 
 
-                case FinalConst.CMD_TOOL_FINISH_PROGRAM:
+                case FinalConst.CMD_MECHINE_TOOL_FINISH_PROGRAM:
                     {
 
                         Debug.WriteLine("CMD_TOOL_FINISH_PROGRAM");

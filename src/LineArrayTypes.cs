@@ -40,6 +40,34 @@ namespace LineArray
         public int MechType;
     }
 
+    /// <summary>
+    /// EQ slots 8 and 9 of a channel: the high pass and the low pass.
+    /// </summary>
+    public enum EQType
+    {
+        dynamicHpf = 8,
+        dynamicLpf = 9
+    }
+
+    /// <summary>
+    /// The commands that XCoreData sends through CMDSender.
+    /// </summary>
+    public enum CMDTableSend
+    {
+        GainCMD = FinalConst.CMD_USER_GAIN,
+        DelayCMD = FinalConst.CMD_USER_DELAY,
+        HLPCMD = FinalConst.CMD_USER_HPFLPF,
+        ChanelPhaseCMD = FinalConst.CMD_USER_LINE_INV,
+        EQFLATCMD = FinalConst.CMD_USER_FLAT,
+        HLPF_ALLBYPASS = FinalConst.CMD_USER_HLPF_BPASS,
+        EQ_ALLBYPASS = FinalConst.CMD_USER_EQ_ALL_BPASS,
+        USERRECALLCMD = FinalConst.CMD_USER_RECALL,
+        MuteCMD = FinalConst.CMD_USER_GAIN_MUTE,
+        CurrentCHCMD = FinalConst.CMD_LINEGROUP,
+        UserPresetsCMD = FinalConst.CMD_USER_LOAD_PRESET,
+        FactoryRecallCMD = FinalConst.CMD_FACTORY_RECALL
+    }
+
     public enum ResizeDirection
     {
         Left = 1,

@@ -4,7 +4,6 @@ using System.Timers;
 using System.Windows.Interactivity;
 using System.Windows;
 using System.Windows.Controls;
-using Lib.Controls.MyControls;
 
 namespace LineArray
 {

@@ -140,7 +140,7 @@ namespace LineArray
             byte eBypass = m_chEdit[Lay, chindex].ma_eqEdit[eindex].eq_byPass;
 
             p.Freq = (double)fIndex;
-            p.Gain = FFTControl.FFTConstaint.EqGain[gIndex];
+            p.Gain = FinalConst.EqGain[gIndex];
             p.ByPass = eBypass;
 
             int qIndex = m_chEdit[Lay, chindex].ma_eqEdit[eindex].eq_qfactorindex;
@@ -174,7 +174,7 @@ namespace LineArray
             byte eBypass = m_chEdit[Lay, chindex].ma_eqEdit[eindex].eq_byPass;
 
             p.Freq = (double)fIndex;
-            p.Gain = FFTControl.FFTConstaint.EqGain[gIndex];
+            p.Gain = FinalConst.EqGain[gIndex];
             p.ByPass = 1;
 
             int qIndex = m_chEdit[Lay, chindex].ma_eqEdit[eindex].eq_qfactorindex;
@@ -200,7 +200,7 @@ namespace LineArray
             EQParam p = new EQParam();
 
             p.Freq = (double)m_chEdit[Lay, chindex].ma_eqEdit[eindex].eq_freqindex;
-            p.Gain = FFTControl.FFTConstaint.EqGain[m_chEdit[Lay, chindex].ma_eqEdit[eindex].eq_gainindex];
+            p.Gain = FinalConst.EqGain[m_chEdit[Lay, chindex].ma_eqEdit[eindex].eq_gainindex];
             p.ByPass = m_chEdit[Lay, chindex].ma_eqEdit[eindex].eq_byPass;
 
             int qIndex = m_chEdit[Lay, chindex].ma_eqEdit[eindex].eq_qfactorindex;

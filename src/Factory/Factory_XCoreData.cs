@@ -182,7 +182,7 @@ namespace LineArray.Factory
             int gaini = 48;
 
             eqp.Freq = freqi;
-            eqp.Gain = LineArray.FFTControl.FFTConstaint.EqGain[gaini];
+            eqp.Gain = FinalConst.EqGain[gaini];
 
             int qindex = m_chEdit[Lay, mechine, chindex].ma_eqEdit[eindex].eq_qfactorindex;
             if (eindex >= Lib.Controls.FFTConstaint.CEQ_MAX - 2)//两条Filter曲线
@@ -217,7 +217,7 @@ namespace LineArray.Factory
             int gaini = 48;
 
             eqp.Freq = freqi;
-            eqp.Gain = LineArray.FFTControl.FFTConstaint.EqGain[gaini];
+            eqp.Gain = FinalConst.EqGain[gaini];
 
             int qindex = m_chEdit[Lay, mechine, chindex].ma_eqEdit[eindex].eq_qfactorindex;
             if (eindex >= Lib.Controls.FFTConstaint.CEQ_MAX - 2)//两条Filter曲线
@@ -255,7 +255,7 @@ namespace LineArray.Factory
             int gaini = m_chEdit[Lay, mechine, chindex].ma_eqEdit[eindex].eq_gainindex;
 
             eqp.Freq = freqi;
-            eqp.Gain = LineArray.FFTControl.FFTConstaint.EqGain[gaini];
+            eqp.Gain = FinalConst.EqGain[gaini];
 
             int qindex = m_chEdit[Lay, mechine, chindex].ma_eqEdit[eindex].eq_qfactorindex;
             if (eindex >= Lib.Controls.FFTConstaint.CEQ_MAX - 2)//两条Filter曲线
