@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Diagnostics;
+using System.Reflection;
 
 
 namespace LineArray
@@ -14,6 +15,11 @@ namespace LineArray
         public Home_About_Window()
         {
             InitializeComponent();
+            Assembly assembly = Assembly.GetExecutingAssembly();
+            lbProduct.Content = FinalConst.Tile;
+            lbVersion.Content = "Version " + FinalConst.Version;
+            lbCopyRight.Content = assembly.GetCustomAttribute<AssemblyCopyrightAttribute>()?.Copyright;
+            lbCompany.Content = assembly.GetCustomAttribute<AssemblyCompanyAttribute>()?.Company;
         }
 
         private void Hyperlink_Click(object sender, RoutedEventArgs e)

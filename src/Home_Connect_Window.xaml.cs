@@ -515,7 +515,7 @@ namespace LineArray
         }
 
         /// <summary>
-        /// Connects straight to the clicked entry without setting FinalConst.IP. With nothing
+        /// Connects straight to the clicked entry and records it in FinalConst.IP. With nothing
         /// selected, the indexer throws inside the try and its message is shown.
         /// </summary>
         private void IP_DoubleClick(object sender, MouseButtonEventArgs e)
@@ -524,6 +524,7 @@ namespace LineArray
             try
             {
                 netCilent.connect(ip_list.Items[ip_list.SelectedIndex].ToString());
+                FinalConst.IP = ip_list.Items[ip_list.SelectedIndex].ToString();
             }
             catch (Exception ex)
             {
