@@ -10,5 +10,11 @@ namespace LineArray
 			// Puts the caret in the name box so typing can start at once.
 			this.textBox.Focus();
 		}
+
+		private void button_Click(object sender, RoutedEventArgs e)
+		{
+			// Closes the dialog; ShowDialog then returns true.
+			DialogResult = true;
+		}
 	}
 }
