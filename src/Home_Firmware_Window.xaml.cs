@@ -100,7 +100,7 @@ namespace LineArray
             }
             onlineUdata = false;
             Tool.Tool_XCoreData.sendCMD_UpdateStop_Mechine();
-            ntimer.Close();
+            ntimer.Stop();
             this.Hide();
             e.Cancel = true;//点击退出按钮
         }

@@ -178,7 +178,7 @@ namespace LineArray
             {
                 MENum[i+1] = GetMechineNum(i);
 				Frame[i+1] = GetFrameNum(i);
-				GetPaintmsg(i, MSG[i], cmsg[i], rmsg[i]);
+				GetPaintmsg(i, ref MSG[i], ref cmsg[i], ref rmsg[i]);
                 Linename[i] = GetLinename(i);
             }
             // Group, mute, name and version are read at start i here, but the type is read at
@@ -373,10 +373,9 @@ namespace LineArray
         
 		/// <summary>
 		/// Rebuilds each coordinate as low + high * 100, so the bytes 34 and 12 give back 1234. The
-		/// fields are written into the passed objects, so the caller's MSG, cmsg and rmsg are
-		/// changed.
+		/// structs are passed by ref, so the caller's MSG, cmsg and rmsg are changed.
 		/// </summary>
-		private void GetPaintmsg(int start,LBRectMSG MSG,CenterMSG cmsg,TerminalMSG rmsg)
+		private void GetPaintmsg(int start,ref LBRectMSG MSG,ref CenterMSG cmsg,ref TerminalMSG rmsg)
 		{
 			MSG.Number = IOMParam[1210+start*32] ;
 			MSG.MainX = (IOMParam[1211+start*32] + (IOMParam[1212+start*32])*100);

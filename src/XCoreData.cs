@@ -321,9 +321,7 @@ namespace LineArray
             int Lay = data[7] / 16 - 1;
             if (!isValidChannel(Lay, currentGroup))
                 return;
-            // Taken from fixed offsets 11 and 12 rather than from begincount. The result is the
-            // same only when begincount is 11.
-            m_chEdit[Lay, currentGroup].channelDelay = data[11] * 100 + data[12];
+            m_chEdit[Lay, currentGroup].channelDelay = delay;
         }
 
         public void iReadUser_EQ(List<byte> data, int begincount, out int eindex)
@@ -371,15 +369,15 @@ namespace LineArray
             int currentGroup = data[begincount++];
 
             int Lay = data[7] / 16 - 1;
+            if (!isValidChannel(Lay, currentGroup))
+                return;
 
             int hlpfId = 8;
             int lpfId = 9;
 
-            // Writes to the channel currently selected in FinalConst rather than to the Lay and
-            // group parsed from the reply. Those parsed values are not bounds-checked here.
-            m_chEdit[FinalConst.Lay, FinalConst.GroupValue].ma_eqEdit[hlpfId].eq_byPass = (byte)hlpfAllBypass;
-            m_chEdit[FinalConst.Lay, FinalConst.GroupValue].ma_eqEdit[lpfId].eq_byPass = (byte)hlpfAllBypass;
-            m_chEdit[FinalConst.Lay, FinalConst.GroupValue].HLP_allByPas = (byte)hlpfAllBypass;
+            m_chEdit[Lay, currentGroup].ma_eqEdit[hlpfId].eq_byPass = (byte)hlpfAllBypass;
+            m_chEdit[Lay, currentGroup].ma_eqEdit[lpfId].eq_byPass = (byte)hlpfAllBypass;
+            m_chEdit[Lay, currentGroup].HLP_allByPas = (byte)hlpfAllBypass;
         }
 
         public void iRead_eq_all_bypass(List<byte> data, int begincount)
@@ -550,9 +548,7 @@ namespace LineArray
             HLPData[1] = filter > 0 ? (byte)(filter + 3) : (byte)filter;
             HLPData[2] = (byte)(m_chEdit[Lay, group].ma_eqEdit[eindex].eq_freqindex / 100);
             HLPData[3] = (byte)(m_chEdit[Lay, group].ma_eqEdit[eindex].eq_freqindex % 100);
-            // Bypass is read from the selected group FinalConst.GroupValue, not from the group
-            // argument.
-            HLPData[4] = m_chEdit[Lay, FinalConst.GroupValue].ma_eqEdit[eindex].eq_byPass;
+            HLPData[4] = m_chEdit[Lay, group].ma_eqEdit[eindex].eq_byPass;
             HLPData[5] = (byte)group;
 
             CMDSender.Send_Data(HLPData, (int)CMDTableSend.HLPCMD);
@@ -733,9 +729,9 @@ namespace LineArray
                 preset.Add(0);
                 preset.Add(0);
                 preset.Add(edit.chanelMute);
-                // Appends the currently selected group, not the source group, so the receiver
-                // reads it at count-3 only if the frame adds two trailing bytes.
-                preset.Add(FinalConst.GroupValue);
+                // The scene's own group; the receiver reads it at count-3, before the frame's two
+                // trailing bytes.
+                preset.Add((byte)group);
                 Debug.WriteLine("data lenth:" + preset.Count);
             }
             return preset;

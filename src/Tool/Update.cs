@@ -79,18 +79,11 @@ namespace LineArray.Tool
         /// <returns>临时字节数组</returns>
         public byte[][] File2Bytes(string path, out int clen)
         {
-            // A missing file returns an empty array with clen 0 instead of throwing, so callers
-            // still report success.
-            if (!File.Exists(path))
-            {
-                clen = 0;
-                return new byte[0][];
-            }
+            // A missing file throws here, and the callers report its message.
             FileInfo fInfo = new FileInfo(path);
             long length = fInfo.Length;
-            // There is always one block more than the full 1 KB blocks: 1500 bytes gives 2 and
-            // 2048 bytes gives 3.
-            clen = (int)((length / 1024) + 1);
+            // Whole 1 KB blocks, rounded up: 1500 bytes gives 2 and 2048 bytes gives 2.
+            clen = (int)((length + 1023) / 1024);
             byte[][] allbytes = new byte[clen][];
             using (FileStream fs = fInfo.OpenRead())
             {
