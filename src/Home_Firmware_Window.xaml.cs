@@ -166,14 +166,14 @@ namespace LineArray
 
                 case FinalConst.CMD_MECHINE_TOOL_UPDATE_READY:
                     {
-                        Debug.WriteLine("FinalConst.CMD_MECHINE_TOOL_UPDATE_READY:");
+                        Debug.WriteLine("FinalConst.CMD_TOOL_UPDATE_READY:");
                         ntimer.Enabled = false;
                         break;
                     }
                 case FinalConst.CMD_MECHINE_TOOL_UPDATE_RESET:
 
                     {
-                        Debug.WriteLine("FinalConst.CMD_MECHINE_TOOL_UPDATE_RESET:");
+                        Debug.WriteLine("FinalConst.CMD_TOOL_UPDATE_RESET:");
                         ntimer.Enabled = true;
                         break;
                     }
@@ -181,7 +181,7 @@ namespace LineArray
 
                 case FinalConst.CMD_MECHINE_TOOL_UPDATE_STOP:
                     {
-                        Debug.WriteLine("FinalConst.CMD_MECHINE_TOOL_UPDATE_STOP:");
+                        Debug.WriteLine("FinalConst.CMD_TOOL_UPDATE_STOP:");
                         Tool.Tool_XCoreData.sendCMD_UpdateStop_Mechine();
 
                         break;
@@ -191,7 +191,7 @@ namespace LineArray
                     {
                         // Block requests that arrive with no file loaded are ignored.
                         if (!onlineUdata) return;
-                        Debug.WriteLine("FinalConst.CMD_MECHINE_TOOL_DO_PROGRAM:");
+                        Debug.WriteLine("FinalConst.CMD_TOOL_DO_PROGRAM:");
                         // The device names the block it wants in byte 11, so the index is 0 to
                         // 255. With 10 blocks, a request for block 4 shows (4 + 1) / 10 * 100 = 50
                         // %.
