@@ -86,8 +86,12 @@ namespace LineArray
             if (window.ShowDialog() != true)
                 return;
             select();
-            Tool_XCoreData.sendCMD_Rename(Encoding.Default.GetBytes(window.textBox.Text));
-            cg.name = window.textBox.Text;
+            // A name holds at most LEN_DeviceName bytes, so it fits its slot in the layout file.
+            string name = window.textBox.Text;
+            while (Encoding.Default.GetByteCount(name) > FinalConst.LEN_DeviceName)
+                name = name.Substring(0, name.Length - 1);
+            Tool_XCoreData.sendCMD_Rename(Encoding.Default.GetBytes(name));
+            cg.name = name;
             showMechine();
         }
 
