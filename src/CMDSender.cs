@@ -47,10 +47,12 @@ namespace LineArray
         }
         public static void sendCMD_PowerMeter(byte mstatus)
         {
-            // Fixed 14-byte frame: length 0x000E, command 0x000C, one data byte 0x00, checksum
-            // 0x60 at index 12, tail 0x40. Changing any byte means recomputing index 12.
+            // Fixed 14-byte frame: length 0x000E, command 0x000C, one data byte, checksum at index
+            // 12, tail 0x40. 0x60 is the checksum with data 0x00, so the status is XORed into it.
             Byte[] T = new byte[] { 0x01, 0x20, 0x03, 0x00, 0x0E,0xff, 0xff, 0x00, 
                 0x00, 0x00, 0x0C, 0x00, 0x60, 0x40 };
+            T[11] = mstatus;
+            T[12] ^= mstatus;
 
             XCoreData.gCilent().sendByte(T);
 
@@ -61,7 +63,7 @@ namespace LineArray
         }
         public static void sendCMD_GET_ADDR()
         {
-            // Same bytes as sendCMD_PowerMeter, checksum 0x60 included.
+            // Same bytes as sendCMD_PowerMeter with status 0, checksum 0x60 included.
             Byte[] T = new byte[] { 0x01, 0x20, 0x03, 0x00, 0x0E,0xff, 0xff, 0x00, 
                 0x00, 0x00, 0x0C, 0x00, 0x60, 0x40 };
 

@@ -548,6 +548,8 @@ namespace LineArray
 
             //读取输出流  
             string strOuput = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            p.Close();
             //定义正则
             string pattern = @"(?<ip>([0-9]{1,3}\.?){4})\s*(?<mac>([a-f0-9]{2}-?){6})";
             //定义一个Regex对象实例

@@ -267,8 +267,8 @@ namespace LineArray
             /// </summary>
             private void PingOver(object sender, PingCompletedEventArgs e)
             {
-
-                if (e.Reply.Status == IPStatus.Success)
+                ((Ping)sender).Dispose();
+                if (e.Reply != null && e.Reply.Status == IPStatus.Success)
                 {
                     IP_List.Add(e.Reply.Address.ToString());
                 }
@@ -348,8 +348,7 @@ namespace LineArray
                 Task.Factory.StartNew(() =>
                 {
                     Thread.Sleep(Connect_Over_Time);
-                    if (Connect_Success == "")
-                        Connect_Success = "Can't Connnect";
+                    Interlocked.CompareExchange(ref Connect_Success, "Can't Connnect", "");
                 });
             }
 
@@ -379,8 +378,8 @@ namespace LineArray
 
             /// <summary>
             /// Copies only the received bytes out of the shared 1024-byte buffer before the event,
-            /// then starts the next receive. An exception, for example after TCP_Close, ends the
-            /// loop.
+            /// then starts the next receive. A zero-byte receive (the server closed) or an exception,
+            /// for example after TCP_Close, ends the loop.
             /// </summary>
             private void Rec_Data_Callback(IAsyncResult Result)
             {
@@ -388,6 +387,7 @@ namespace LineArray
                 {
                     int Rec_Data_Long;
                     Rec_Data_Long = TcpClient.EndReceive(Result);
+                    if (Rec_Data_Long == 0) return;
                     Byte[] Rec_Data = new byte[Rec_Data_Long];
                     Array.Copy(Rec_Buffer, 0, Rec_Data, 0, Rec_Data_Long);
                     if (Rec_Data_Handle != null) Rec_Data_Handle(Rec_Data);
@@ -457,9 +457,9 @@ namespace LineArray
                 MessageBox.Show("IP不能为空");
                 return;
             }
-            netCilent.connectPort = (int)Convert.ToInt16(port.Text);
             try
             {
+                netCilent.connectPort = Convert.ToInt32(port.Text);
                 netCilent.connect(get_ip_fromtext());
                 FinalConst.IP = get_ip_fromtext();
             }
@@ -520,9 +520,9 @@ namespace LineArray
         /// </summary>
         private void IP_DoubleClick(object sender, MouseButtonEventArgs e)
         {
-            netCilent.connectPort = (int)Convert.ToInt16(port.Text);
             try
             {
+                netCilent.connectPort = Convert.ToInt32(port.Text);
                 netCilent.connect(ip_list.Items[ip_list.SelectedIndex].ToString());
                 FinalConst.IP = ip_list.Items[ip_list.SelectedIndex].ToString();
             }

@@ -92,7 +92,7 @@ namespace LineArray
             {
                 // Once the count reaches maxNumber, the timer and window are closed. The progress
                 // and label lines below still run afterwards with the count reset to 0.
-                if (number == maxNumber)
+                if (number >= maxNumber)
                 {
                     this.progress.Value = 0;
                     number = 0;
@@ -185,7 +185,7 @@ namespace LineArray
             // start i + 1, so MType and MStatus rows 1 to 4 come from different offsets.
             for (int i = 1; i < 5; i++)
             {
-                for (int j = 0; j < 14; j++)
+                for (int j = 0; j < 12; j++)
                 {
                     MType[i][j].MechType = GetMechineType(i + 1, j);
                     MStatus[i][j].group = (byte)GetMechineGroup(i, j);
@@ -295,7 +295,7 @@ namespace LineArray
 			IOMParam[1241+start*32] = (byte)rmsg.sundry;
 		}
         /// <summary>
-        /// The version is padded to 10 bytes, and a longer one throws. Each cabinet advances 36
+        /// The version is padded to 10 bytes, and a longer one throws. Each cabinet advances 40
         /// bytes, so for start 1 and Line 0 the bytes land at 1441, 1445, and so on up to 1477.
         /// </summary>
         private void SetMechineverion(int start, int Line, byte[] verion)
@@ -304,7 +304,7 @@ namespace LineArray
             verion.CopyTo(verion_t, 0);
             for (int i = 0; i < 10; i++)
             {
-                IOMParam[start + 1440 + i * 4 + Line * 4 * 9] = (byte)verion_t[i];
+                IOMParam[start + 1440 + i * 4 + Line * 4 * 10] = (byte)verion_t[i];
             }
         }
 
@@ -366,7 +366,7 @@ namespace LineArray
             byte[] verion_t = new byte[10];
             for (int i = 0; i < 10; i++)
             {
-                verion_t[i] = IOMParam[start + 1440 + i * 4 + Line * 4 * 9];
+                verion_t[i] = IOMParam[start + 1440 + i * 4 + Line * 4 * 10];
             }
             return verion_t;
         }

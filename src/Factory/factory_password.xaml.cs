@@ -1,3 +1,4 @@
+using System.Configuration;
 using System.Windows;
 using System.Windows.Input;
 
@@ -17,7 +18,7 @@ namespace LineArray.Factory
         private void OK_Click(object sender, RoutedEventArgs e)
         {
             // Setting DialogResult closes the dialog; ShowDialog then returns true.
-            if (password.Text == "888888")
+            if (password.Text == ConfigurationManager.AppSettings["FactoryPassword"])
                 DialogResult = true;
             else
             {
@@ -33,7 +34,7 @@ namespace LineArray.Factory
             waring.Content = "";
             if (e.Key == Key.Return)
             {
-                if (password.Text == "888888")
+                if (password.Text == ConfigurationManager.AppSettings["FactoryPassword"])
                     DialogResult = true;
                 else
                     waring.Content = "Password err!";

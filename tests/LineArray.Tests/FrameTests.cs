@@ -1,4 +1,7 @@
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using CommLibrary;
 using LineArray.FFTControl;
 using Xunit;
 
@@ -20,6 +23,27 @@ namespace LineArray.Tests
             Assert.Equal(0x40, bt[14]);
             // The check byte is the XOR of every other byte, so the whole frame XORs to zero.
             Assert.Equal(0, bt.Aggregate(0, (x, b) => x ^ b));
+        }
+
+        [Fact]
+        public void sendCMD_PowerMeter_sends_the_requested_status_with_its_check_byte()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            NetCilent.netCilent.connectPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            NetCilent.netCilent.connect("127.0.0.1");
+            using (TcpClient device = listener.AcceptTcpClient())
+            {
+                CMDSender.sendCMD_PowerMeter(1);
+                byte[] bt = new byte[14];
+                for (int n = 0; n < bt.Length; )
+                    n += device.GetStream().Read(bt, n, bt.Length - n);
+                NetCilent.netCilent.close();
+                listener.Stop();
+
+                Assert.Equal(1, bt[11]);
+                Assert.Equal(0, bt.Aggregate(0, (x, b) => x ^ b));
+            }
         }
 
         [Fact]

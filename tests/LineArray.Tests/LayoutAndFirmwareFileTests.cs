@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text;
 using LineArray.Tool;
 using Xunit;
 
@@ -32,6 +33,28 @@ namespace LineArray.Tests
             Assert.Equal(1234, msg[2].MainX);
             Assert.Equal(356, cmsg[2].centerX);
             Assert.True(rmsg[2].create);
+        }
+
+        [Fact]
+        public void PresetrFace_reads_each_cabinets_whole_version()
+        {
+            byte[] data = new byte[3000];
+            byte[] first = Encoding.Default.GetBytes("V1.0.0.0.1");
+            byte[] second = Encoding.Default.GetBytes("V2.0.0.0.2");
+            for (int i = 0; i < 10; i++)
+            {
+                data[1441 + i * 4] = first[i];
+                data[1441 + 40 + i * 4] = second[i];
+            }
+            Load_preset_parameter layout = new Load_preset_parameter();
+            layout.setDATA(data);
+            Mechine_Cg[][] status = Enumerable.Range(0, 5).Select(i => Enumerable.Range(0, 14).Select(j => new Mechine_Cg()).ToArray()).ToArray();
+
+            layout.PresetrFace(new int[6], out int[] counts, Enumerable.Range(0, 5).Select(i => new LineMCStatus[14]).ToArray(),
+                status, new LBRectMSG[5], new CenterMSG[5], new TerminalMSG[5], new byte[5][]);
+
+            Assert.Equal("V1.0.0.0.1", status[1][0].veion);
+            Assert.Equal("V2.0.0.0.2", status[1][1].veion);
         }
 
         [Fact]
