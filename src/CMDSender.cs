@@ -16,10 +16,10 @@ namespace LineArray
         public static void sendCMD_readDevices()
         {
             // 13 is the frame size with no data: 11 header bytes, the checksum and the tail.
-            int MYPROTOCOLLENGTH = 13;
-            ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, 89);
-            m_comm.Mechine = 22;
-            m_comm.Lay = 4096;
+            int MYPROTOCOLLENGTH = FinalConst.MIN_LEN_PACK;
+            ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, FinalConst.CMD_RdDevInfo);
+            m_comm.Mechine = FinalConst.ID_MACHINE;
+            m_comm.Lay = FinalConst.ID_LOCAL;
             Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
             sendBT =m_comm.getPackage();
             // The checksum is the XOR of every byte except the checksum slot at length-2, tail
@@ -91,7 +91,7 @@ namespace LineArray
         {
             // The frame size must be exactly 13 plus the payload, because ByteX copies the payload
             // to index 11 and keeps the last two bytes for checksum and tail.
-            int MYPROTOCOLLENGTH = 13+data.Length;
+            int MYPROTOCOLLENGTH = FinalConst.MIN_LEN_PACK + data.Length;
             ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, CMD);
             // The layer goes out as (index + 1) * 16, e.g. layer 0 -> 0x10, layer 2 -> 0x30. Lay
             // is cast to a byte, so from layer 15 up the value wraps.
@@ -105,7 +105,7 @@ namespace LineArray
         }
         public  static void Send_FactoryData(byte[] data, int CMD)
         {
-            int MYPROTOCOLLENGTH = 13 + data.Length;
+            int MYPROTOCOLLENGTH = FinalConst.MIN_LEN_PACK + data.Length;
             ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, CMD);
             m_comm.Lay = (FinalConst.Lay + 1) * 16;
             // Same frame as Send_Data, but addressed to FactortMechinID.
@@ -114,7 +114,7 @@ namespace LineArray
         }
         public  static void Send_FactoryDataWithMechineAndLay(byte[] data, int CMD,int lay,int mechine)
         {
-            int MYPROTOCOLLENGTH = 13 + data.Length;
+            int MYPROTOCOLLENGTH = FinalConst.MIN_LEN_PACK + data.Length;
             ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, CMD);
             // lay is the zero-based layer, encoded like FinalConst.Lay, e.g. lay 1 -> 0x20.
             m_comm.Lay = (lay + 1) * 16;
@@ -123,7 +123,7 @@ namespace LineArray
         }
         public static void Send_Data_Set_Lay_Mechine(byte[] data, int CMD, int Lay, int Mechine)
         {
-            int MYPROTOCOLLENGTH = 13 + data.Length;
+            int MYPROTOCOLLENGTH = FinalConst.MIN_LEN_PACK + data.Length;
             ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, CMD);
             m_comm.Lay = (Lay + 1) * 16;
             m_comm.Mechine = (int)Mechine;
@@ -136,7 +136,7 @@ namespace LineArray
         public static string Get_Data(byte[] data, int CMD)
         {
             int DATA_LENGTH=data.Length;
-            int MYPROTOCOLLENGTH = 13 + DATA_LENGTH;
+            int MYPROTOCOLLENGTH = FinalConst.MIN_LEN_PACK + DATA_LENGTH;
             ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, CMD);
             m_comm.Lay = (FinalConst.Lay + 1) * 16;
             m_comm.Mechine = (int)FinalConst.MechinID;
@@ -155,7 +155,7 @@ namespace LineArray
         }
         public static void Send_CMD( int CMD)
         {
-            int MYPROTOCOLLENGTH = 13 ;
+            int MYPROTOCOLLENGTH = FinalConst.MIN_LEN_PACK;
             ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, CMD);
             m_comm.Lay = (FinalConst.Lay + 1) * 16;
             m_comm.Mechine = (int)FinalConst.MechinID;
@@ -185,7 +185,7 @@ namespace LineArray
         /// </summary>
         public static void Send_CMD_0_LAY_MECHINE(int CMD)
         {
-            int MYPROTOCOLLENGTH = 13 ;
+            int MYPROTOCOLLENGTH = FinalConst.MIN_LEN_PACK;
             ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, CMD);
             Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
             sendBT = m_comm.getPackage();
@@ -205,10 +205,10 @@ namespace LineArray
         }
         public static void sendCMD_SavePresetWithName(byte[] factoryData)
         {
-            int MYPROTOCOLLENGTH = 13+factoryData.Length;
-            ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, 0x10);
-            m_comm.Mechine = 22;
-            m_comm.Lay = 4096;
+            int MYPROTOCOLLENGTH = FinalConst.MIN_LEN_PACK + factoryData.Length;
+            ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, FinalConst.CMD_Save_Preset);
+            m_comm.Mechine = FinalConst.ID_MACHINE;
+            m_comm.Lay = FinalConst.ID_LOCAL;
             Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
             sendBT = m_comm.getPackage_withDataArray(factoryData);
             Byte checkSum = sendBT[0];
@@ -227,10 +227,10 @@ namespace LineArray
         }
         public static void sendCMD_LimitData(byte[] LimitData)
         {
-            int MYPROTOCOLLENGTH = 13 + LimitData.Length;
-            ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, 0x05);
-            m_comm.Mechine = 22;
-            m_comm.Lay = 4096;
+            int MYPROTOCOLLENGTH = FinalConst.MIN_LEN_PACK + LimitData.Length;
+            ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, FinalConst.CMD_Limiter);
+            m_comm.Mechine = FinalConst.ID_MACHINE;
+            m_comm.Lay = FinalConst.ID_LOCAL;
             Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
             sendBT = m_comm.getPackage_withDataArray(LimitData);
             Byte checkSum = sendBT[0];
@@ -249,10 +249,10 @@ namespace LineArray
         }
         public static void sendCMD_LoadFilePreset_ToDevice(byte[] presetFile)
         {
-            int MYPROTOCOLLENGTH = 13 + presetFile.Length;
-            ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, 0x5D);
-            m_comm.Mechine = 22;
-            m_comm.Lay = 4096;
+            int MYPROTOCOLLENGTH = FinalConst.MIN_LEN_PACK + presetFile.Length;
+            ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, FinalConst.CMD_LoadFile_ToDevice);
+            m_comm.Mechine = FinalConst.ID_MACHINE;
+            m_comm.Lay = FinalConst.ID_LOCAL;
             Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
             sendBT = m_comm.getPackage_withDataArray(presetFile);
             Byte checkSum = sendBT[0];
@@ -272,10 +272,10 @@ namespace LineArray
         public static void sendCMD_FactoryDelay(byte chindex, byte delayt)
         {
             // Two data bytes, so the frame is 15 bytes.
-            int MYPROTOCOLLENGTH =1*2 +13;
-            ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, 0x0F);
-            m_comm.Mechine = 22;
-            m_comm.Lay = 4096;
+            int MYPROTOCOLLENGTH = 1*2 + FinalConst.MIN_LEN_PACK;
+            ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, FinalConst.CMD_FacotryDelay);
+            m_comm.Mechine = FinalConst.ID_MACHINE;
+            m_comm.Lay = FinalConst.ID_LOCAL;
             Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
             Byte[] bArray = new Byte[1*2];
             // chindex goes first and delayt second; this is the order on the wire.
@@ -298,10 +298,10 @@ namespace LineArray
         }
         public static void sendCMD_DeletePreset(byte presetType, byte presetindex)
         {
-            int MYPROTOCOLLENGTH =1*2 +13;
+            int MYPROTOCOLLENGTH = 1*2 + FinalConst.MIN_LEN_PACK;
             ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, 0x09);
-            m_comm.Mechine = 22;
-            m_comm.Lay = 4096;
+            m_comm.Mechine = FinalConst.ID_MACHINE;
+            m_comm.Lay = FinalConst.ID_LOCAL;
             Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
             Byte[] bArray = new Byte[1*2];
             bArray[0] = presetType;
@@ -323,10 +323,10 @@ namespace LineArray
         }
         public static void sendCMD_LoadPreset_FromDev_List(byte presetType, byte presetindex)
         {
-            int MYPROTOCOLLENGTH = 1*2 +13;
-            ByteX m_comm = new ByteX(MYPROTOCOLLENGTH,0x11);
-            m_comm.Mechine = 22;
-            m_comm.Lay = 4096;
+            int MYPROTOCOLLENGTH = 1*2 + FinalConst.MIN_LEN_PACK;
+            ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, FinalConst.CMD_Load_Preset_OnDevList);
+            m_comm.Mechine = FinalConst.ID_MACHINE;
+            m_comm.Lay = FinalConst.ID_LOCAL;
             Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
             Byte[] bArray = new Byte[1*2];
             bArray[0] = presetType;

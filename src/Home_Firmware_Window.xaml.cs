@@ -242,7 +242,7 @@ namespace LineArray
                         
                         break;
                     }
-                case 33:
+                case FinalConst.CMD_MECHINE_TOOL_GETADDRS_RECALL:
                     {
 
                         dtInvoke(() =>

@@ -619,7 +619,7 @@ namespace LineArray.Factory
         public static void sendCMD_Factory_Mute(byte chindex,byte mute,byte group)
         {
             byte[] data = {chindex,mute,group };
-            CMDSender.Send_FactoryData(data, 10);
+            CMDSender.Send_FactoryData(data, FinalConst.CMD_FACTORY_HL_MUTE);
 
         }
 
@@ -627,20 +627,20 @@ namespace LineArray.Factory
         {
 
             byte[] data ={Ch1_Gain,Ch2_Gain,FinalConst.GroupValue};
-            CMDSender.Send_FactoryData(data, 20);
+            CMDSender.Send_FactoryData(data, FinalConst.CMD_FACTORY_GAIN);
 
           
         }
         public static void sendCMD_FACTORY_PRESETS(int copylay,int copymechine,int group)
         {
-            CMDSender.Send_FactoryData(getChanelSenceData(copylay,copymechine,group).ToArray(), 28);
+            CMDSender.Send_FactoryData(getChanelSenceData(copylay,copymechine,group).ToArray(), FinalConst.CMD_FACTORY_LOAD_PRESET);
            
 
         }
 
         public static void sendCMD_FACTORY_PRESETS_WITH_MECHINE_AND_LAY(int copylay, int copymechine,int group,int lay,int mechine)
         {
-            CMDSender.Send_FactoryDataWithMechineAndLay(getChanelSenceData(copylay, copymechine,group).ToArray(), 28,lay,mechine);
+            CMDSender.Send_FactoryDataWithMechineAndLay(getChanelSenceData(copylay, copymechine,group).ToArray(), FinalConst.CMD_FACTORY_LOAD_PRESET,lay,mechine);
 
 
         }
@@ -649,7 +649,7 @@ namespace LineArray.Factory
         {
 
             byte[] data ={(byte)(Ch1_Delay/100),(byte)(Ch1_Delay%100),(byte)(Ch2_Delay/100),(byte)(Ch2_Delay%100),FinalConst.GroupValue};
-            CMDSender.Send_FactoryData(data, 21);
+            CMDSender.Send_FactoryData(data, FinalConst.CMD_FACTORY_DELAY);
             
 
         }
@@ -692,7 +692,7 @@ namespace LineArray.Factory
         {
 
             byte[] data = { ch1_invert, ch2_invert, FinalConst.GroupValue };
-            CMDSender.Send_FactoryData(data, 25);
+            CMDSender.Send_FactoryData(data, FinalConst.CMD_FACTORY_LINE_INV);
 
 
         }
@@ -706,13 +706,13 @@ namespace LineArray.Factory
                               (byte)(m_chEdit[FinalConst.Lay,FinalConst.FactortMechinID,chindex].dynEdit.dyn_release),
                               FinalConst.GroupValue
                           };
-            CMDSender.Send_FactoryData(data, 24);
+            CMDSender.Send_FactoryData(data, FinalConst.CMD_FACTORY_LIMITER);
         }
 
         public static void sendCMD_LedLevel()
         {
             byte[] data = { m_chEdit[FinalConst.Lay, FinalConst.FactortMechinID, 0].ledLevel,FinalConst.GroupValue};
-            CMDSender.Send_FactoryData(data, 35);
+            CMDSender.Send_FactoryData(data, FinalConst.CMD_FACTORY_CLIP_LED);
 
         }
 
@@ -722,7 +722,7 @@ namespace LineArray.Factory
                               (byte)Bypass,
                               FinalConst.GroupValue
                           };
-            CMDSender.Send_FactoryData(data, 26);
+            CMDSender.Send_FactoryData(data, FinalConst.CMD_FACTORY_LIMITER_BYPASS);
 
         }
         /// <summary>

@@ -16,12 +16,12 @@ namespace LineArray.Tool
         /// </summary>
         public static void sendCMD_GoToReset_Mechine()
         {
-            CMDSender.Send_CMD(0xee);
+            CMDSender.Send_CMD(FinalConst.CMD_MECHINE_TOOL_UPDATE_RESET);
         }
 
         public static void sendCMD_UpdateStop_Mechine()
         {
-            CMDSender.Send_CMD(0xE0);
+            CMDSender.Send_CMD(FinalConst.CMD_MECHINE_TOOL_UPDATE_STOP);
         }
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace LineArray.Tool
         {
             byte[] data = new byte[1];
             data[0] = (byte)len;
-            CMDSender.Send_Data(data, 0xef);
+            CMDSender.Send_Data(data, FinalConst.CMD_MECHINE_TOOL_UPDATE_READY);
         }
 
         /// <summary>
@@ -44,24 +44,24 @@ namespace LineArray.Tool
             data.CopyTo(sent, 2);
             sent[0] = (byte)(sindex + 1);
             sent[1] = (byte)(255 - sindex - 1);
-            CMDSender.Send_Data(sent, 0xf0);
+            CMDSender.Send_Data(sent, FinalConst.CMD_MECHINE_TOOL_DO_PROGRAM);
         }
 
         public static void sendCMD_GoToReset_CL4()
         {
-            CMDSender.Send_CMD_0_LAY_MECHINE(0xec);
+            CMDSender.Send_CMD_0_LAY_MECHINE(FinalConst.CMD_CL4_TOOL_UPDATE_RESET);
         }
 
         public static void sendCMD_ReadyToProgram_CL4(int len)
         {
             byte[] data = new byte[1];
             data[0] = (byte)len;
-            CMDSender.Send_Data(data, 0xed);
+            CMDSender.Send_Data(data, FinalConst.CMD_CL4_TOOL_UPDATE_READY);
         }
 
         public static void sendCMD_UpdateStop_CL4()
         {
-            CMDSender.Send_CMD(0xE0);
+            CMDSender.Send_CMD(FinalConst.CMD_CL4_TOOL_UPDATE_STOP);
         }
 
         public static void sendCMD_UpdateFirmware_CL4(byte[] data, int sindex)
@@ -70,7 +70,7 @@ namespace LineArray.Tool
             data.CopyTo(sent, 2);
             sent[0] = (byte)(sindex + 1);
             sent[1] = (byte)(255 - sindex - 1);
-            CMDSender.Send_Data(sent, 0xf0);
+            CMDSender.Send_Data(sent, FinalConst.CMD_CL4_TOOL_DO_PROGRAM);
         }
 
         /// <summary>
@@ -81,13 +81,13 @@ namespace LineArray.Tool
             byte[] sent = new byte[data.Length + 1];
             data.CopyTo(sent, 0);
             sent[data.Length] = FinalConst.GroupValue;
-            CMDSender.Send_Data(sent, 0x1d);
+            CMDSender.Send_Data(sent, FinalConst.CMD_TOOL_RENAME);
         }
 
         public static void sendCMD_MiFace_LineMute(int mute)
         {
             byte[] data = new byte[2] { (byte)mute, (byte)1 };
-            CMDSender.Send_Data(data, 0x25);
+            CMDSender.Send_Data(data, FinalConst.CMD_MIFACE_LINE_MUTE);
         }
         /// <summary>
         /// Line comes from byte 7, not from begincount: the high nibble minus one. So 0x20 gives 1,
@@ -117,7 +117,7 @@ namespace LineArray.Tool
         public static void sendCMD_Mechine_Mute(int mute, byte group, int Lay, int Mechine)
         {
             byte[] data = new byte[2] { (byte)mute, group };
-            CMDSender.Send_Data_Set_Lay_Mechine(data, 30, Lay, Mechine);
+            CMDSender.Send_Data_Set_Lay_Mechine(data, FinalConst.CMD_MIFACE_MECHINE_MUTE, Lay, Mechine);
         }
     }
 }
