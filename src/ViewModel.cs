@@ -131,11 +131,11 @@ namespace LineArray
         public void BuilderFace(int[] Frame, int[] MENum, LineMCStatus[][] MType, Mechine_Cg[,] MStatus, LBRectMSG[] MSG, CenterMSG[] cmsg, TerminalMSG[] rmsg, byte[][] Linename)
         {
 
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < FinalConst.MAX_LAY; i++)
             {
                 SetFrameNum(i, Frame[i]);
                 SetMechineNum(i, MENum[i]);
-                for (int j = 0; j < 12; j++)
+                for (int j = 0; j < FinalConst.MAX_MECHINE; j++)
                 {
                     SetMechineGroup(i + 1, j, FinalConst.mechine_cg[i, j].group);
                     SetMechinemute(i + 1, j, FinalConst.mechine_cg[i, j].mute);
@@ -152,11 +152,11 @@ namespace LineArray
         public void PresetrFace(byte[] data, out int[] MENum)
         {
             data.CopyTo(IOMParam, 0);
-            MENum = new int[4];
-            for (int i = 0; i < 4; i++)
+            MENum = new int[FinalConst.MAX_LAY];
+            for (int i = 0; i < FinalConst.MAX_LAY; i++)
             {
                 MENum[i] = GetMechineNum(i);
-                for (int j = 0; j < 12; j++)
+                for (int j = 0; j < FinalConst.MAX_MECHINE; j++)
                 {
                     FinalConst.mechine_cg[i, j].group = (byte)GetMechineGroup(i + 1, j);
                     FinalConst.mechine_cg[i, j].mute = GetMechinemute(i + 1, j);
@@ -185,7 +185,7 @@ namespace LineArray
             // start i + 1, so MType and MStatus rows 1 to 4 come from different offsets.
             for (int i = 1; i < 5; i++)
             {
-                for (int j = 0; j < 12; j++)
+                for (int j = 0; j < FinalConst.MAX_MECHINE; j++)
                 {
                     MType[i][j].MechType = GetMechineType(i + 1, j);
                     MStatus[i][j].group = (byte)GetMechineGroup(i, j);

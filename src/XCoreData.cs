@@ -23,10 +23,10 @@ namespace LineArray
         /// Indexed as [Lay, group]: 4 layers of 16 channels. Every reader checks both bounds
         /// through isValidChannel before writing.
         /// </summary>
-        public static CHEdit[,] m_chEdit = new CHEdit[4, 16];   //每排，每台16通道
+        public static CHEdit[,] m_chEdit = new CHEdit[FinalConst.MAX_LAY, 16];   //每排，每台16通道
 
         //Eq数据长度为21
-        static byte[] eq = new byte[21];
+        static byte[] eq = new byte[FinalConst.LENTH_USER_EQ];
 
         /// <summary>
         /// Reusable acknowledge frame. Fixed bytes are set in initAck; sendCMD_ack fills in
@@ -44,11 +44,11 @@ namespace LineArray
         public XCoreData()
         {
             //初始化各排通道EQ数据
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < FinalConst.MAX_LAY; i++)
             {
                 for (int j = 0; j < 16; j++)
                 {
-                    m_chEdit[i, j] = new CHEdit(10);
+                    m_chEdit[i, j] = new CHEdit(FinalConst.BANDCOUNT_10);
                     // flat=false also resets delay to 0 and gain to 61.
                     setUser_EQFlat(i, j, false);
                 }
@@ -136,7 +136,7 @@ namespace LineArray
             EQParam p = new EQParam();
 
             int fIndex = m_chEdit[Lay, chindex].ma_eqEdit[eindex].eq_freqindex;
-            int gIndex = 48;
+            int gIndex = FinalConst.Inital_Gain_index;
             byte eBypass = m_chEdit[Lay, chindex].ma_eqEdit[eindex].eq_byPass;
 
             p.Freq = (double)fIndex;
@@ -170,7 +170,7 @@ namespace LineArray
             EQParam p = new EQParam();
 
             int fIndex = m_chEdit[Lay, chindex].ma_eqEdit[eindex].eq_freqindex;
-            int gIndex = 48;
+            int gIndex = FinalConst.Inital_Gain_index;
             byte eBypass = m_chEdit[Lay, chindex].ma_eqEdit[eindex].eq_byPass;
 
             p.Freq = (double)fIndex;
@@ -233,7 +233,7 @@ namespace LineArray
         /// </summary>
         public void setUser_EQFlat(int Lay, int chindex, bool flat)
         {
-            int eqnum = 10;
+            int eqnum = FinalConst.BANDCOUNT_10;
 
             //初始化通道所有Eq，默认10段
             for (byte i = 0; i < eqnum; ++i)
@@ -245,14 +245,14 @@ namespace LineArray
                 m_chEdit[Lay, chindex].ma_eqEdit[i].eq_byPass = 0;
                 m_chEdit[Lay, chindex].ma_eqEdit[i].eq_Filterindex = 0;
                 m_chEdit[Lay, chindex].ma_eqEdit[i].eq_freqindex = FinalConst.inital_freq_ary[i];
-                m_chEdit[Lay, chindex].ma_eqEdit[i].eq_gainindex = 48;
-                m_chEdit[Lay, chindex].ma_eqEdit[i].eq_qfactorindex = 35;
+                m_chEdit[Lay, chindex].ma_eqEdit[i].eq_gainindex = FinalConst.Inital_Gain_index;
+                m_chEdit[Lay, chindex].ma_eqEdit[i].eq_qfactorindex = FinalConst.Inital_QV_index;
 
             }
             if (!flat)
             {
                 m_chEdit[Lay, chindex].channelDelay = 0;
-                m_chEdit[Lay, chindex].chanelGain = 61;//61在0dB下 与xover软件一致
+                m_chEdit[Lay, chindex].chanelGain = FinalConst.Initial_UserGainIndex;//61在0dB下 与xover软件一致
             }
         }
         /// <summary>
@@ -266,9 +266,9 @@ namespace LineArray
 
             int eqid = 0;
             if (hlpfType == 1)
-                eqid = 8;
+                eqid = (int)EQType.dynamicHpf;
             else
-                eqid = 9;
+                eqid = (int)EQType.dynamicLpf;
 
             // Header byte 7 holds (layer+1)*16. For example, 0x30 is 48, 48/16-1 = 2, so layer 2.
             // sendCMD_EQ writes it the same way.
@@ -372,8 +372,8 @@ namespace LineArray
             if (!isValidChannel(Lay, currentGroup))
                 return;
 
-            int hlpfId = 8;
-            int lpfId = 9;
+            int hlpfId = (int)EQType.dynamicHpf;
+            int lpfId = (int)EQType.dynamicLpf;
 
             m_chEdit[Lay, currentGroup].ma_eqEdit[hlpfId].eq_byPass = (byte)hlpfAllBypass;
             m_chEdit[Lay, currentGroup].ma_eqEdit[lpfId].eq_byPass = (byte)hlpfAllBypass;

@@ -22,11 +22,11 @@ namespace LineArray.Factory
             fftControl = fft;
             fftChanlDataGenerator = new FFT.XChannelFFTDataGenerator(FFTConstaint.CEQ_MAX, null,FinalConst.EqGain, 100);
 
-            EQMax = 10;
+            EQMax = FinalConst.BANDCOUNT_10;
         }
         public void drawEQ(int Lay, int Mechine)
         {
-            for (int i = 0; i < 10; i++)
+            for (int i = 0; i < EQMax; i++)
             {
                 byte bType = Factory_XCoreData.m_chEdit[Lay, Mechine, 0].ma_eqEdit[i].eq_byPass;
                 // A nonzero eq_byPass draws a flat curve in place of the band's real response.

@@ -24,7 +24,7 @@ namespace LineArray.Factory
 
         static public Factory_XCoreData coreData = null;
 
-        public static CHEdit[,,] m_chEdit = new CHEdit[4, 24, 2];
+        public static CHEdit[,,] m_chEdit = new CHEdit[FinalConst.MAX_LAY, 24, 2];
         public static byte[,] userPresetName = new byte[16, 10];
 
 
@@ -36,12 +36,12 @@ namespace LineArray.Factory
         public static CommLibrary.Device_AccesType acilentType = Device_AccesType.Device_Com;
 
         public static byte[] aryFactoryPreset = new byte[128 + 2+8 + 2]; //uint8_t sendBuf[140] 
-        static byte[] eqq = new byte[22];
+        static byte[] eqq = new byte[FinalConst.LENTH_FACTORY_EQ];
         static byte[] eqhlpf = new byte[22];
                
         public Factory_XCoreData()
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < FinalConst.MAX_LAY; i++)
             {
                 for (int j = 0; j < 24; j++)
                 {
@@ -139,7 +139,7 @@ namespace LineArray.Factory
         public bool isEQCanDrag(int eindex,int Lay, int mechine, int chindex)
         {
             bool bva=m_chEdit[Lay, mechine, chindex].ma_eqEdit[eindex].eq_byPass == 0x00;
-            if (eindex == 8 || eindex == 9)
+            if (eindex == (int)EQType.dynamicHpf || eindex == (int)EQType.dynamicLpf)
                 bva = m_chEdit[Lay, mechine, chindex].ma_eqEdit[eindex].eq_Filterindex > 0;
                 
             return bva;
@@ -156,15 +156,15 @@ namespace LineArray.Factory
                 m_chEdit[Lay, mechine, chindex].ma_eqEdit[eqindex].eq_byPass = 0x00;
                 m_chEdit[Lay, mechine, chindex].ma_eqEdit[eqindex].eq_Filterindex = 0;
                 m_chEdit[Lay, mechine, chindex].ma_eqEdit[eqindex].eq_freqindex = FinalConst.inital_freq_ary[eqindex];
-                m_chEdit[Lay, mechine, chindex].ma_eqEdit[eqindex].eq_gainindex = 48;
-                m_chEdit[Lay, mechine, chindex].ma_eqEdit[eqindex].eq_qfactorindex = 35;
+                m_chEdit[Lay, mechine, chindex].ma_eqEdit[eqindex].eq_gainindex = FinalConst.Inital_Gain_index;
+                m_chEdit[Lay, mechine, chindex].ma_eqEdit[eqindex].eq_qfactorindex = FinalConst.Inital_QV_index;
 
 
             }
 
             m_chEdit[Lay, mechine, chindex].chanelMute = 0x00;
             m_chEdit[Lay, mechine, chindex].channelDelay = 0x00;
-            m_chEdit[Lay, mechine, chindex].chanelGain = 121;
+            m_chEdit[Lay, mechine, chindex].chanelGain = FinalConst.Initial_FactoryGainIndex;
             m_chEdit[Lay, mechine, chindex].ledLevel = 0x00;
         }
 
@@ -179,7 +179,7 @@ namespace LineArray.Factory
 
 
             int freqi = m_chEdit[Lay, mechine, chindex].ma_eqEdit[eindex].eq_freqindex;
-            int gaini = 48;
+            int gaini = FinalConst.Inital_Gain_index;
 
             eqp.Freq = freqi;
             eqp.Gain = FinalConst.EqGain[gaini];
@@ -214,7 +214,7 @@ namespace LineArray.Factory
 
 
             int freqi = m_chEdit[Lay, mechine, chindex].ma_eqEdit[eindex].eq_freqindex;
-            int gaini = 48;
+            int gaini = FinalConst.Inital_Gain_index;
 
             eqp.Freq = freqi;
             eqp.Gain = FinalConst.EqGain[gaini];
@@ -426,7 +426,7 @@ namespace LineArray.Factory
           
             chindex = data[iAryLocation++];//线阵没有逻辑，应该是filter的chanel
             int highlowindex = data[iAryLocation++];
-            eindex = (highlowindex == 0x00 ? 9 : 8);
+            eindex = (highlowindex == 0x00 ? (int)EQType.dynamicLpf : (int)EQType.dynamicHpf);
             int Lay = (data[7] / 16) - 1;
             int mechine = data[8];
             if (!isChannelInRange(Lay, mechine, chindex))
@@ -661,7 +661,7 @@ namespace LineArray.Factory
             eqhlpf[8] = FinalConst.FactortMechinID;
             eqhlpf[11] = (byte)chinedex;
 
-            eqhlpf[12] = (byte)(eindex == 8 ? 0x01 : 0x00);
+            eqhlpf[12] = (byte)(eindex == (int)EQType.dynamicHpf ? 0x01 : 0x00);
 
             byte eqindexvalue = m_chEdit[Lay,Mechine,chinedex].ma_eqEdit[eindex].eq_Filterindex;
 
