@@ -20,8 +20,7 @@ namespace LineArray
             ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, FinalConst.CMD_RdDevInfo);
             m_comm.Mechine = FinalConst.ID_MACHINE;
             m_comm.Lay = FinalConst.ID_LOCAL;
-            Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
-            sendBT =m_comm.getPackage();
+            Byte[] sendBT = m_comm.getPackage();
             // The checksum is the XOR of every byte except the checksum slot at length-2, tail
             // included. Skipping that slot means whatever it held before does not affect the
             // result.
@@ -41,9 +40,7 @@ namespace LineArray
         }
         public static void writebug(byte[] bt)
         {
-            String strbug="";
-            strbug = BitConverter.ToString(bt);
-            Debug.WriteLine(strbug);
+            Debug.WriteLine(BitConverter.ToString(bt));
         }
         public static void sendCMD_PowerMeter(byte mstatus)
         {
@@ -96,7 +93,7 @@ namespace LineArray
             // The layer goes out as (index + 1) * 16, e.g. layer 0 -> 0x10, layer 2 -> 0x30. Lay
             // is cast to a byte, so from layer 15 up the value wraps.
             m_comm.Lay = (FinalConst.Lay + 1) * 16;                 
-            m_comm.Mechine = (int)FinalConst.MechinID;
+            m_comm.Mechine = FinalConst.MechinID;
 
 
             // getPackage_withDataArray has already filled the checksum, so the frame is sent as
@@ -109,7 +106,7 @@ namespace LineArray
             ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, CMD);
             m_comm.Lay = (FinalConst.Lay + 1) * 16;
             // Same frame as Send_Data, but addressed to FactortMechinID.
-            m_comm.Mechine = (int)FinalConst.FactortMechinID;
+            m_comm.Mechine = FinalConst.FactortMechinID;
             XCoreData.gCilent().sendByte(m_comm.getPackage_withDataArray(data));
         }
         public  static void Send_FactoryDataWithMechineAndLay(byte[] data, int CMD,int lay,int mechine)
@@ -126,7 +123,7 @@ namespace LineArray
             int MYPROTOCOLLENGTH = FinalConst.MIN_LEN_PACK + data.Length;
             ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, CMD);
             m_comm.Lay = (Lay + 1) * 16;
-            m_comm.Mechine = (int)Mechine;
+            m_comm.Mechine = Mechine;
             XCoreData.gCilent().sendByte(m_comm.getPackage_withDataArray(data));
         }
         /// <summary>
@@ -135,13 +132,11 @@ namespace LineArray
         /// </summary>
         public static string Get_Data(byte[] data, int CMD)
         {
-            int DATA_LENGTH=data.Length;
-            int MYPROTOCOLLENGTH = FinalConst.MIN_LEN_PACK + DATA_LENGTH;
+            int MYPROTOCOLLENGTH = FinalConst.MIN_LEN_PACK + data.Length;
             ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, CMD);
             m_comm.Lay = (FinalConst.Lay + 1) * 16;
-            m_comm.Mechine = (int)FinalConst.MechinID;
-            Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
-            sendBT = m_comm.getPackage_withDataArray(data);
+            m_comm.Mechine = FinalConst.MechinID;
+            Byte[] sendBT = m_comm.getPackage_withDataArray(data);
             // Repeats the checksum from getPackage_withDataArray with the same formula, so the
             // value does not change.
             Byte checkSum = sendBT[0];
@@ -158,11 +153,10 @@ namespace LineArray
             int MYPROTOCOLLENGTH = FinalConst.MIN_LEN_PACK;
             ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, CMD);
             m_comm.Lay = (FinalConst.Lay + 1) * 16;
-            m_comm.Mechine = (int)FinalConst.MechinID;
-            Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
+            m_comm.Mechine = FinalConst.MechinID;
             // getPackage returns the raw buffer with no checksum, so the checksum has to be
             // computed here before sending.
-            sendBT = m_comm.getPackage();
+            Byte[] sendBT = m_comm.getPackage();
             Byte checkSum = sendBT[0];
             // XOR over indexes 1 to length-3 plus the tail, leaving out the checksum slot itself.
             for (int i = 1; i < MYPROTOCOLLENGTH -2; i++)
@@ -187,8 +181,7 @@ namespace LineArray
         {
             int MYPROTOCOLLENGTH = FinalConst.MIN_LEN_PACK;
             ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, CMD);
-            Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
-            sendBT = m_comm.getPackage();
+            Byte[] sendBT = m_comm.getPackage();
             Byte checkSum = sendBT[0];
             for (int i = 1; i < MYPROTOCOLLENGTH -2; i++)
             {
@@ -209,8 +202,7 @@ namespace LineArray
             ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, FinalConst.CMD_Save_Preset);
             m_comm.Mechine = FinalConst.ID_MACHINE;
             m_comm.Lay = FinalConst.ID_LOCAL;
-            Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
-            sendBT = m_comm.getPackage_withDataArray(factoryData);
+            Byte[] sendBT = m_comm.getPackage_withDataArray(factoryData);
             Byte checkSum = sendBT[0];
             for (int i = 1; i < MYPROTOCOLLENGTH; i++)
             {
@@ -231,8 +223,7 @@ namespace LineArray
             ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, FinalConst.CMD_Limiter);
             m_comm.Mechine = FinalConst.ID_MACHINE;
             m_comm.Lay = FinalConst.ID_LOCAL;
-            Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
-            sendBT = m_comm.getPackage_withDataArray(LimitData);
+            Byte[] sendBT = m_comm.getPackage_withDataArray(LimitData);
             Byte checkSum = sendBT[0];
             for (int i = 1; i < MYPROTOCOLLENGTH; i++)
             {
@@ -253,8 +244,7 @@ namespace LineArray
             ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, FinalConst.CMD_LoadFile_ToDevice);
             m_comm.Mechine = FinalConst.ID_MACHINE;
             m_comm.Lay = FinalConst.ID_LOCAL;
-            Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
-            sendBT = m_comm.getPackage_withDataArray(presetFile);
+            Byte[] sendBT = m_comm.getPackage_withDataArray(presetFile);
             Byte checkSum = sendBT[0];
             for (int i = 1; i < MYPROTOCOLLENGTH; i++)
             {
@@ -276,12 +266,11 @@ namespace LineArray
             ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, FinalConst.CMD_FacotryDelay);
             m_comm.Mechine = FinalConst.ID_MACHINE;
             m_comm.Lay = FinalConst.ID_LOCAL;
-            Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
             Byte[] bArray = new Byte[1*2];
             // chindex goes first and delayt second; this is the order on the wire.
             bArray[0] = chindex;
             bArray[1] = delayt;
-            sendBT = m_comm.getPackage_withDataArray(bArray);
+            Byte[] sendBT = m_comm.getPackage_withDataArray(bArray);
             Byte checkSum = sendBT[0];
             for (int i = 1; i < MYPROTOCOLLENGTH; i++)
             {
@@ -302,11 +291,10 @@ namespace LineArray
             ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, 0x09);
             m_comm.Mechine = FinalConst.ID_MACHINE;
             m_comm.Lay = FinalConst.ID_LOCAL;
-            Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
             Byte[] bArray = new Byte[1*2];
             bArray[0] = presetType;
             bArray[1] = presetindex;
-            sendBT = m_comm.getPackage_withDataArray(bArray);
+            Byte[] sendBT = m_comm.getPackage_withDataArray(bArray);
             Byte checkSum = sendBT[0];
             for (int i = 1; i < MYPROTOCOLLENGTH; i++)
             {
@@ -327,11 +315,10 @@ namespace LineArray
             ByteX m_comm = new ByteX(MYPROTOCOLLENGTH, FinalConst.CMD_Load_Preset_OnDevList);
             m_comm.Mechine = FinalConst.ID_MACHINE;
             m_comm.Lay = FinalConst.ID_LOCAL;
-            Byte[] sendBT = new byte[MYPROTOCOLLENGTH];
             Byte[] bArray = new Byte[1*2];
             bArray[0] = presetType;
             bArray[1] = presetindex;
-            sendBT = m_comm.getPackage_withDataArray(bArray);
+            Byte[] sendBT = m_comm.getPackage_withDataArray(bArray);
             Byte checkSum = sendBT[0];
             for (int i = 1; i < MYPROTOCOLLENGTH; i++)
             {

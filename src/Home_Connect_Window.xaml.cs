@@ -339,9 +339,8 @@ namespace LineArray
              
              
                
-                System.Net.EndPoint end_Point = new System.Net.IPEndPoint(TcpClient_IP_Address, PORT);
-                End_Point = end_Point;
-                TcpClient.BeginConnect(end_Point, new AsyncCallback(Get_ServerSocket), null);
+                End_Point = new System.Net.IPEndPoint(TcpClient_IP_Address, PORT);
+                TcpClient.BeginConnect(End_Point, new AsyncCallback(Get_ServerSocket), null);
                 Re_Connect_Count = 0;
                 // After Connect_Over_Time ms, a still-pending probe is marked failed, so the probe
                 // stage ends even if the callback never runs.
@@ -356,9 +355,8 @@ namespace LineArray
             {
                 if (TcpClient != null) TcpClient.Close();
                 TcpClient = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-                System.Net.EndPoint end_Point = new System.Net.IPEndPoint(TcpClient_IPAddress, Port);
-                End_Point = end_Point;
-                TcpClient.BeginConnect(end_Point, new AsyncCallback(Get_ServerSocket), TcpClient);     
+                End_Point = new System.Net.IPEndPoint(TcpClient_IPAddress, Port);
+                TcpClient.BeginConnect(End_Point, new AsyncCallback(Get_ServerSocket), TcpClient);     
             }
 
             public void Send(Byte[] Send_Data)
@@ -385,8 +383,7 @@ namespace LineArray
             {
                 try
                 {
-                    int Rec_Data_Long;
-                    Rec_Data_Long = TcpClient.EndReceive(Result);
+                    int Rec_Data_Long = TcpClient.EndReceive(Result);
                     if (Rec_Data_Long == 0) return;
                     Byte[] Rec_Data = new byte[Rec_Data_Long];
                     Array.Copy(Rec_Buffer, 0, Rec_Data, 0, Rec_Data_Long);

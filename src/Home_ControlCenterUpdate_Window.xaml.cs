@@ -74,9 +74,9 @@ namespace LineArray
         {
 
             progress.Value = 0;
-            Update FileInfo = new Update();
+            Update update = new Update();
             onlineUdata = false;
-            setLog(FileInfo.UploadFile("*.bin|*.bin",out ReadData,out len,out onlineUdata));
+            setLog(update.UploadFile("*.bin|*.bin",out ReadData,out len,out onlineUdata));
         }
 
         void setLog(string log)
@@ -146,10 +146,10 @@ namespace LineArray
                     // The device names the block it wants in byte 11, so index is 0 to 255.
                     // Progress example: index 4 of 10 blocks gives 50%.
                     int index = Package[11];
-                    dtInvoke(new updateDo(() =>
+                    dtInvoke(() =>
                         {
-                            progress.Value = ((double)((index + 1)/(double)ReadData.Length))*100 ;
-                    }));
+                            progress.Value = ((index + 1) / (double)ReadData.Length) * 100;
+                    });
 
                     // Only indices inside the file are sent. After each block the thread pauses
                     // for 100 ms.
@@ -164,7 +164,7 @@ namespace LineArray
                     if ((index + 1) == len)
                     {
                        
-                        dtInvoke(new updateDo(() =>
+                        dtInvoke(() =>
                         {
                             Home_Loadwait waiting = new Home_Loadwait();
                             waiting.maxSec = 20;
@@ -174,15 +174,15 @@ namespace LineArray
                             waiting.ShowDialog();
                             setLog("Disconnect...");
                             parentWindow_.updateModule();
-                        }));
+                        });
                     }
                     break;
                 case FinalConst.CMD_CL4_TOOL_FINISH_PROGRAM:
                     System.Diagnostics.Debug.WriteLine("CMD_CL4_TOOL_FINISH_PROGRAM");
-                    dtInvoke(new updateDo(() =>
+                    dtInvoke(() =>
                         {
                             setLog("has finished to update firmware successfully");
-                        }));
+                        });
                     break;
                 case FinalConst.CMD_CL4_TOOL_ENTER_BOOT:
                     break;

@@ -28,7 +28,7 @@ namespace LineArray
         }
         public bool CanExecute(object parameter)
         {
-            return Func_Command == null ? true : Func_Command();
+            return Func_Command == null || Func_Command();
         }
         public void Execute(object parameter)
         {
@@ -246,7 +246,7 @@ namespace LineArray
             name.CopyTo(name_t, 0);
             for (int i = 0; i < 17; i++)
             {
-                IOMParam[start + 290 + i * 4 + Line * 4 * 17] = (byte)name_t[i];
+                IOMParam[start + 290 + i * 4 + Line * 4 * 17] = name_t[i];
             }
         }
 		
@@ -304,7 +304,7 @@ namespace LineArray
             verion.CopyTo(verion_t, 0);
             for (int i = 0; i < 10; i++)
             {
-                IOMParam[start + 1440 + i * 4 + Line * 4 * 10] = (byte)verion_t[i];
+                IOMParam[start + 1440 + i * 4 + Line * 4 * 10] = verion_t[i];
             }
         }
 
@@ -386,19 +386,19 @@ namespace LineArray
 			MSG.Sectype = IOMParam[1220+start*32] ;
 			MSG.MID = IOMParam[1221+start*32] ;
 			MSG.SecID = IOMParam[1222+start*32] ;
-			MSG.MdrawLine = (IOMParam[1223+start*32]==0?false:true);
-			MSG.SecdrawLine = (IOMParam[1224+start*32]==0?false:true);
-			MSG.visible = (IOMParam[1225+start*32]==0?false:true);
+			MSG.MdrawLine = IOMParam[1223+start*32] != 0;
+			MSG.SecdrawLine = IOMParam[1224+start*32] != 0;
+			MSG.visible = IOMParam[1225+start*32] != 0;
 			cmsg.centerX = (IOMParam[1226+start*32] + (IOMParam[1227+start*32])*100);
 			cmsg.centerY = (IOMParam[1228+start*32] + (IOMParam[1229+start*32])*100);
 			cmsg.centerid = IOMParam[1230+start*32];
 			cmsg.centerParenid = IOMParam[1231+start*32] ;
-			cmsg.create = (IOMParam[1232+start*32]==0?false:true);
+			cmsg.create = IOMParam[1232+start*32] != 0;
 			rmsg.TerminalX = (IOMParam[1233+start*32] + (IOMParam[1234+start*32])*100);
 			rmsg.TerminalY = (IOMParam[1235+start*32] + (IOMParam[1236+start*32])*100);
 			rmsg.Terminalid = IOMParam[1237+start*32];
 			rmsg.TerminalidParenid = IOMParam[1238+start*32];
-			rmsg.create = (IOMParam[1239+start*32]==0?false:true);
+			rmsg.create = IOMParam[1239+start*32] != 0;
 			cmsg.sundry = IOMParam[1240+start*32];
 			rmsg.sundry = IOMParam[1241+start*32];
 		}

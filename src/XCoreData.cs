@@ -139,7 +139,7 @@ namespace LineArray
             int gIndex = FinalConst.Inital_Gain_index;
             byte eBypass = m_chEdit[Lay, chindex].ma_eqEdit[eindex].eq_byPass;
 
-            p.Freq = (double)fIndex;
+            p.Freq = fIndex;
             p.Gain = FinalConst.EqGain[gIndex];
             p.ByPass = eBypass;
 
@@ -173,7 +173,7 @@ namespace LineArray
             int gIndex = FinalConst.Inital_Gain_index;
             byte eBypass = m_chEdit[Lay, chindex].ma_eqEdit[eindex].eq_byPass;
 
-            p.Freq = (double)fIndex;
+            p.Freq = fIndex;
             p.Gain = FinalConst.EqGain[gIndex];
             p.ByPass = 1;
 
@@ -199,7 +199,7 @@ namespace LineArray
         {
             EQParam p = new EQParam();
 
-            p.Freq = (double)m_chEdit[Lay, chindex].ma_eqEdit[eindex].eq_freqindex;
+            p.Freq = m_chEdit[Lay, chindex].ma_eqEdit[eindex].eq_freqindex;
             p.Gain = FinalConst.EqGain[m_chEdit[Lay, chindex].ma_eqEdit[eindex].eq_gainindex];
             p.ByPass = m_chEdit[Lay, chindex].ma_eqEdit[eindex].eq_byPass;
 
@@ -413,9 +413,7 @@ namespace LineArray
         /// </summary>
         public void iRead_user_recall(List<byte> data, int begincount)
         {
-            CHEdit tempEdit = null;
-
-            int count = data.Count<byte>();
+            int count = data.Count;
 
             int Lay = data[7] / 16 - 1;
             // Group is the third byte from the end, so the frame must end with two bytes after the
@@ -423,7 +421,7 @@ namespace LineArray
             int currentGroup = data[count - 3];
             if (!isValidChannel(Lay, currentGroup))
                 return;
-            tempEdit = m_chEdit[Lay, currentGroup];
+            CHEdit tempEdit = m_chEdit[Lay, currentGroup];
        
 
             if (tempEdit != null)
@@ -470,8 +468,7 @@ namespace LineArray
         /// </summary>
         public void iReadCurrentScene(byte[] data, int begincount)
         {
-            CHEdit tempEdit = null;
-                tempEdit = m_chEdit[(int)FinalConst.Lay, (int)FinalConst.GroupValue];
+            CHEdit tempEdit = m_chEdit[FinalConst.Lay, FinalConst.GroupValue];
             if (tempEdit != null)
             {
 
@@ -517,15 +514,15 @@ namespace LineArray
         public static void sendCMD_EQ(byte group, byte eindex, byte Lay)
         {
             eq[11] = eindex;
-            eq[12] = (byte)(m_chEdit[(int)Lay, (int)group].ma_eqEdit[eindex].eq_Filterindex + 1);
-            eq[13] = (byte)(m_chEdit[(int)Lay, (int)group].ma_eqEdit[eindex].eq_freqindex / 100);
-            eq[14] = (byte)(m_chEdit[(int)Lay, (int)group].ma_eqEdit[eindex].eq_freqindex % 100);
+            eq[12] = (byte)(m_chEdit[Lay, group].ma_eqEdit[eindex].eq_Filterindex + 1);
+            eq[13] = (byte)(m_chEdit[Lay, group].ma_eqEdit[eindex].eq_freqindex / 100);
+            eq[14] = (byte)(m_chEdit[Lay, group].ma_eqEdit[eindex].eq_freqindex % 100);
             eq[7] = (byte)((FinalConst.Lay + 1) * 16);
             eq[8] = FinalConst.MechinID;
-            eq[15] = (byte)(m_chEdit[(int)Lay, (int)group].ma_eqEdit[eindex].eq_qfactorindex);
-            eq[16] = (byte)(72 - m_chEdit[(int)Lay, (int)group].ma_eqEdit[eindex].eq_gainindex);
-            eq[17] = m_chEdit[(int)Lay, (int)group].ma_eqEdit[eindex].eq_byPass;
-            eq[18] = (byte)group;
+            eq[15] = m_chEdit[Lay, group].ma_eqEdit[eindex].eq_qfactorindex;
+            eq[16] = (byte)(72 - m_chEdit[Lay, group].ma_eqEdit[eindex].eq_gainindex);
+            eq[17] = m_chEdit[Lay, group].ma_eqEdit[eindex].eq_byPass;
+            eq[18] = group;
             int nLen = 19;
             // Check byte is the XOR of bytes 0 to 18 and byte 20. It is stored at index 19, which
             // is therefore left out of the XOR.
@@ -543,9 +540,8 @@ namespace LineArray
             byte[] HLPData = new byte[6];
             HLPData[0] = (byte)(eindex == (int)EQType.dynamicHpf ? 1 : 0);
 
-            byte filter = 0;
-            filter = (byte)(m_chEdit[Lay, group].ma_eqEdit[eindex].eq_Filterindex);
-            HLPData[1] = filter > 0 ? (byte)(filter + 3) : (byte)filter;
+            byte filter = m_chEdit[Lay, group].ma_eqEdit[eindex].eq_Filterindex;
+            HLPData[1] = filter > 0 ? (byte)(filter + 3) : filter;
             HLPData[2] = (byte)(m_chEdit[Lay, group].ma_eqEdit[eindex].eq_freqindex / 100);
             HLPData[3] = (byte)(m_chEdit[Lay, group].ma_eqEdit[eindex].eq_freqindex % 100);
             HLPData[4] = m_chEdit[Lay, group].ma_eqEdit[eindex].eq_byPass;
@@ -615,25 +611,23 @@ namespace LineArray
             {
 
                 byte[] gain = new byte[2];
-                gain[0] = m_chEdit[(int)FinalConst.Lay, (int)FinalConst.GroupValue].chanelGain;
-                gain[1] = (byte)FinalConst.GroupValue;
+                gain[0] = m_chEdit[FinalConst.Lay, FinalConst.GroupValue].chanelGain;
+                gain[1] = FinalConst.GroupValue;
                 CMDSender.Send_Data(gain, (int)CMDTableSend.GainCMD);
                 FinalConst.isReady = false;
             }
         }
         public static void sendCMD_Delay(int mdelay)
         {
-
-            int ld = mdelay;
             if (FinalConst.isReady)
             {
 
                 byte[] delay = new byte[3];
                 // Delay is split into hundreds and remainder. For example, 1234 becomes 12 and 34.
                 // The high byte wraps above 25599.
-                delay[0] = (byte)(ld / 100);
-                delay[1] = (byte)(ld % 100);
-                delay[2] = (byte)FinalConst.GroupValue;
+                delay[0] = (byte)(mdelay / 100);
+                delay[1] = (byte)(mdelay % 100);
+                delay[2] = FinalConst.GroupValue;
 
                 CMDSender.Send_Data(delay, (int)CMDTableSend.DelayCMD);
 
@@ -672,17 +666,13 @@ namespace LineArray
         {
             // Builds the scene from the source layer and channel and addresses it to a different
             // layer and unit, which is how presets are copied between units.
-            List<byte> returnBytes = getChanelSenceData(copylay, copygroup);
-
-            byte[] preset = new byte[returnBytes.Count];
-            returnBytes.CopyTo(preset);
+            byte[] preset = getChanelSenceData(copylay, copygroup).ToArray();
 
             CMDSender.Send_Data_Set_Lay_Mechine(preset, (int)CMDTableSend.UserPresetsCMD, Lay, Mechine);
         }
-        public byte[] getUserPresetsData(int Lay, int grouop)
+        public byte[] getUserPresetsData(int Lay, int group)
         {
-            List<byte> returnBytes = getChanelSenceData(Lay, grouop);
-            return returnBytes.ToArray();
+            return getChanelSenceData(Lay, group).ToArray();
         }
         /// <summary>
         /// 得到场景复制数据发送给主机

@@ -433,7 +433,7 @@ namespace LineArray.Factory
                 return;
 
             //FilterType;
-            byte eqv = (byte)data[iAryLocation++];
+            byte eqv = data[iAryLocation++];
          
             m_chEdit[Lay, mechine, chindex].ma_eqEdit[eindex].eq_Filterindex = (byte)(eqv == 0 ? eqv : eqv - 3);
 
@@ -735,12 +735,9 @@ namespace LineArray.Factory
             int iAryLocation = dataLocation;
 
 
-            CHEdit CA1 = null;
-            CHEdit CA2 = null;
-
             int group = pdata[pdata.Length - 3];
-            CA1 = m_chEdit[FinalConst.Lay, FinalConst.FactortMechinID,0];
-            CA2 = m_chEdit[FinalConst.Lay, FinalConst.FactortMechinID, 1];
+            CHEdit CA1 = m_chEdit[FinalConst.Lay, FinalConst.FactortMechinID,0];
+            CHEdit CA2 = m_chEdit[FinalConst.Lay, FinalConst.FactortMechinID, 1];
 
 
             if (CA1 != null && CA2 != null)
@@ -776,7 +773,7 @@ namespace LineArray.Factory
                 byte tmp = 0;
                 for (int i = 9; i > 7; i--)
                 {
-                    tmp = (byte)(pdata[iAryLocation++]);                                    //filterType
+                    tmp = pdata[iAryLocation++];                                            //filterType
                     CA1.ma_eqEdit[i].eq_Filterindex = (byte)(tmp == 0 ? 0 : tmp - 3);
                     int iFreq = ((pdata[iAryLocation++] * 100) + (pdata[iAryLocation++]));  //filterfrequency
                     CA1.ma_eqEdit[i].eq_freqindex = iFreq;
@@ -785,7 +782,7 @@ namespace LineArray.Factory
                 }
                 for (int i = 9; i > 7; i--)
                 {
-                    tmp = (byte)(pdata[iAryLocation++]);                                    //filtertype
+                    tmp = pdata[iAryLocation++];                                            //filtertype
                     CA2.ma_eqEdit[i].eq_Filterindex = (byte)(tmp == 0 ? 0 : tmp - 3);
                     int iFreq = ((pdata[iAryLocation++] * 100) + (pdata[iAryLocation++]));  //filterfrequency
                     CA2.ma_eqEdit[i].eq_freqindex = iFreq;

@@ -86,7 +86,7 @@ namespace LineArray.Tool
 
         public static void sendCMD_MiFace_LineMute(int mute)
         {
-            byte[] data = new byte[2] { (byte)mute, (byte)1 };
+            byte[] data = new byte[2] { (byte)mute, 1 };
             CMDSender.Send_Data(data, FinalConst.CMD_MIFACE_LINE_MUTE);
         }
         /// <summary>
@@ -98,7 +98,7 @@ namespace LineArray.Tool
             int mute = data[begincount++];
             int group = data[begincount++];
             Lay = data[7] / 16 - 1;
-            mutex = mute == 0 ? true : false;
+            mutex = mute == 0;
         }
 
         /// <summary>
@@ -110,7 +110,7 @@ namespace LineArray.Tool
             int mute = data[begincount++];
             int group = data[begincount++];
             Lay = data[7] / 16 - 1;
-            Mechine = (data[8]);
+            Mechine = data[8];
             FinalConst.mechine_cg[Lay, Mechine].mute = mute;
         }
 
