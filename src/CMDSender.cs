@@ -46,12 +46,12 @@ namespace LineArray
         {
             // Fixed 14-byte frame: length 0x000E, command 0x000C, one data byte, checksum at index
             // 12, tail 0x40. 0x60 is the checksum with data 0x00, so the status is XORed into it.
-            Byte[] T = new byte[] { 0x01, 0x20, 0x03, 0x00, 0x0E,0xff, 0xff, 0x00, 
+            Byte[] frame = new byte[] { 0x01, 0x20, 0x03, 0x00, 0x0E,0xff, 0xff, 0x00, 
                 0x00, 0x00, 0x0C, 0x00, 0x60, 0x40 };
-            T[11] = mstatus;
-            T[12] ^= mstatus;
+            frame[11] = mstatus;
+            frame[12] ^= mstatus;
 
-            XCoreData.gCilent().sendByte(T);
+            XCoreData.gCilent().sendByte(frame);
 
         }
         public static void sendCMD_Limiter(byte limitStatus)
@@ -61,19 +61,19 @@ namespace LineArray
         public static void sendCMD_GET_ADDR()
         {
             // Same bytes as sendCMD_PowerMeter with status 0, checksum 0x60 included.
-            Byte[] T = new byte[] { 0x01, 0x20, 0x03, 0x00, 0x0E,0xff, 0xff, 0x00, 
+            Byte[] frame = new byte[] { 0x01, 0x20, 0x03, 0x00, 0x0E,0xff, 0xff, 0x00, 
                 0x00, 0x00, 0x0C, 0x00, 0x60, 0x40 };
 
-            XCoreData.gCilent().sendByte(T);
+            XCoreData.gCilent().sendByte(frame);
 
         }
         public static void sendCMD_Online_Ack()
         {
             // Command 0x0024 instead of 0x000C, so the checksum becomes 0x60 ^ 0x0C ^ 0x24 = 0x48.
-            Byte[] T = new byte[] { 0x01, 0x20, 0x03, 0x00, 0x0E,0xff, 0xff, 0x00, 
+            Byte[] frame = new byte[] { 0x01, 0x20, 0x03, 0x00, 0x0E,0xff, 0xff, 0x00, 
                 0x00, 0x00, 0x24, 0x00, 0x48, 0x40 };
 
-            XCoreData.gCilent().sendByte(T);
+            XCoreData.gCilent().sendByte(frame);
         }
         public List<byte> Debug_tolist(byte[] returnBytes)
         {

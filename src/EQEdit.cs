@@ -258,7 +258,7 @@ namespace LineArray
         public bool Muteselect;//10
         public int Limiter;//11
         public string name;//12
-        public string veion;//13
+        public string version;//13
         public bool Is_New_MCU;//14
 
         public Mechine_Cg()

@@ -44,7 +44,7 @@ namespace LineArray
         /// <summary>
         /// 在开设程序标题栏上，显示的字符串
         /// </summary>
-        public const string Tile = "Line Array Editor " + Version;
+        public const string Title = "Line Array Editor " + Version;
         public static byte MetterLay = 0xFF;
         public static byte MetterMechine = 0xFF;
         /// <summary>

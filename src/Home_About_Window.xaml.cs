@@ -16,7 +16,7 @@ namespace LineArray
         {
             InitializeComponent();
             Assembly assembly = Assembly.GetExecutingAssembly();
-            lbProduct.Content = FinalConst.Tile;
+            lbProduct.Content = FinalConst.Title;
             lbVersion.Content = "Version " + FinalConst.Version;
             lbCopyRight.Content = assembly.GetCustomAttribute<AssemblyCopyrightAttribute>()?.Copyright;
             lbCompany.Content = assembly.GetCustomAttribute<AssemblyCompanyAttribute>()?.Company;

@@ -41,7 +41,7 @@ namespace LineArray
         {
             mechie_Id.Content = Mechine + 1;
             mechie_name.Content = FinalConst.StringRemoveLine(cg.name);
-            mechine_veionID.Content = FinalConst.StringRemoveLine(cg.veion);
+            mechine_versionID.Content = FinalConst.StringRemoveLine(cg.version);
             comboBox.SelectedIndex = cg.group;
             // A mute byte of 0 is the switch on, as iRead_miface_line_mute reads it.
             mute_mechine_btn.IsChecked = cg.mute == 0;

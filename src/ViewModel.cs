@@ -140,7 +140,7 @@ namespace LineArray
                     SetMechineGroup(i + 1, j, FinalConst.mechine_cg[i, j].group);
                     SetMechinemute(i + 1, j, FinalConst.mechine_cg[i, j].mute);
                     SetMechineName(i + 1, j, System.Text.Encoding.Default.GetBytes(FinalConst.mechine_cg[i, j].name));
-                    SetMechineverion(i + 1, j, System.Text.Encoding.Default.GetBytes(FinalConst.mechine_cg[i, j].veion));
+                    SetMechineVersion(i + 1, j, System.Text.Encoding.Default.GetBytes(FinalConst.mechine_cg[i, j].version));
                 }
             }
         }
@@ -161,7 +161,7 @@ namespace LineArray
                     FinalConst.mechine_cg[i, j].group = (byte)GetMechineGroup(i + 1, j);
                     FinalConst.mechine_cg[i, j].mute = GetMechinemute(i + 1, j);
                     FinalConst.mechine_cg[i, j].name = System.Text.Encoding.Default.GetString(GetMechineName(i + 1, j));
-                    FinalConst.mechine_cg[i, j].veion = System.Text.Encoding.Default.GetString(GetMechineverion(i + 1, j));
+                    FinalConst.mechine_cg[i, j].version = System.Text.Encoding.Default.GetString(GetMechineVersion(i + 1, j));
                 }
             }
         }
@@ -191,7 +191,7 @@ namespace LineArray
                     MStatus[i][j].group = (byte)GetMechineGroup(i, j);
                     MStatus[i][j].mute = GetMechinemute(i, j);
                     MStatus[i][j].name = System.Text.Encoding.Default.GetString(GetMechineName(i, j));
-                    MStatus[i][j].veion = System.Text.Encoding.Default.GetString(GetMechineverion(i, j));
+                    MStatus[i][j].version = System.Text.Encoding.Default.GetString(GetMechineVersion(i, j));
                 }
             }
         }
@@ -298,13 +298,13 @@ namespace LineArray
         /// The version is padded to 10 bytes, and a longer one throws. Each cabinet advances 40
         /// bytes, so for start 1 and Line 0 the bytes land at 1441, 1445, and so on up to 1477.
         /// </summary>
-        private void SetMechineverion(int start, int Line, byte[] verion)
+        private void SetMechineVersion(int start, int Line, byte[] version)
         {
-            byte[] verion_t = new byte[10];
-            verion.CopyTo(verion_t, 0);
+            byte[] version_t = new byte[10];
+            version.CopyTo(version_t, 0);
             for (int i = 0; i < 10; i++)
             {
-                IOMParam[start + 1440 + i * 4 + Line * 4 * 10] = verion_t[i];
+                IOMParam[start + 1440 + i * 4 + Line * 4 * 10] = version_t[i];
             }
         }
 
@@ -361,14 +361,14 @@ namespace LineArray
             }
             return name_t;
         }
-        private byte[] GetMechineverion(int start, int Line)
+        private byte[] GetMechineVersion(int start, int Line)
         {
-            byte[] verion_t = new byte[10];
+            byte[] version_t = new byte[10];
             for (int i = 0; i < 10; i++)
             {
-                verion_t[i] = IOMParam[start + 1440 + i * 4 + Line * 4 * 10];
+                version_t[i] = IOMParam[start + 1440 + i * 4 + Line * 4 * 10];
             }
-            return verion_t;
+            return version_t;
         }
         
 		/// <summary>

@@ -526,13 +526,13 @@ namespace LineArray
             int nLen = 19;
             // Check byte is the XOR of bytes 0 to 18 and byte 20. It is stored at index 19, which
             // is therefore left out of the XOR.
-            byte barry = eq[0];
+            byte checkSum = eq[0];
             for (int i = 1; i < nLen; i++)
             {
-                barry ^= eq[i];
+                checkSum ^= eq[i];
             }
-            barry ^= eq[20];
-            eq[nLen] = barry;
+            checkSum ^= eq[20];
+            eq[nLen] = checkSum;
             gCilent().sendByte(eq);
         }
         public static void sendCMD_HLPF(int group, int eindex, int Lay)
@@ -559,13 +559,13 @@ namespace LineArray
 
             // Check byte at index 14 is the XOR of bytes 0 to 13 and byte 15.
             int nLen = 14;
-            byte barry = ack[0];
+            byte checkSum = ack[0];
             for (int i = 1; i < nLen; i++)
             {
-                barry ^= ack[i];
+                checkSum ^= ack[i];
             }
-            barry ^= ack[15];
-            ack[nLen] = barry;
+            checkSum ^= ack[15];
+            ack[nLen] = checkSum;
 
             gCilent().sendByte(ack);
         }

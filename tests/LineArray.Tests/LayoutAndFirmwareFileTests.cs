@@ -53,8 +53,8 @@ namespace LineArray.Tests
             layout.PresetrFace(new int[6], out int[] counts, Enumerable.Range(0, 5).Select(i => new LineMCStatus[14]).ToArray(),
                 status, new LBRectMSG[5], new CenterMSG[5], new TerminalMSG[5], new byte[5][]);
 
-            Assert.Equal("V1.0.0.0.1", status[1][0].veion);
-            Assert.Equal("V2.0.0.0.2", status[1][1].veion);
+            Assert.Equal("V1.0.0.0.1", status[1][0].version);
+            Assert.Equal("V2.0.0.0.2", status[1][1].version);
         }
 
         [Fact]
