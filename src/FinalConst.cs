@@ -577,14 +577,13 @@ namespace LineArray
         public static string StringRemoveLine(String str)
         {
             // A null str throws here.
-            int idie = str.IndexOf('\0');
-            if (idie == -1)
+            int nullIndex = str.IndexOf('\0');
+            if (nullIndex == -1)
                 return str;
-            int le = str.Length;
             // The first '\0' through the end of the string is replaced by one space, so "AB\0xy"
-            // becomes "AB " and a string without '\0' comes back unchanged. Because idie is the
-            // first '\0', that tail cannot also occur earlier, so nothing before idie is touched.
-            return str.Replace(str.Substring(idie, le - idie), " ");
+            // becomes "AB " and a string without '\0' comes back unchanged. Because nullIndex is the
+            // first '\0', that tail cannot also occur earlier, so nothing before nullIndex is touched.
+            return str.Replace(str.Substring(nullIndex), " ");
 
 
         }

@@ -64,19 +64,19 @@ namespace LineArray
 
         /// <summary>
         /// ReadData holds one firmware block per device request, and len is the block count.
-        /// onlineUdata gates both Program and DO_PROGRAM handling.
+        /// onlineUpdate gates both Program and DO_PROGRAM handling.
         /// </summary>
         byte[][] ReadData;
         Int32 len;
-        bool onlineUdata = false;
+        bool onlineUpdate = false;
 
         private void brower_click(object sender, RoutedEventArgs e)
         {
 
             progress.Value = 0;
             Update update = new Update();
-            onlineUdata = false;
-            setLog(update.UploadFile("*.bin|*.bin",out ReadData,out len,out onlineUdata));
+            onlineUpdate = false;
+            setLog(update.UploadFile("*.bin|*.bin",out ReadData,out len,out onlineUpdate));
         }
 
         void setLog(string log)
@@ -90,7 +90,7 @@ namespace LineArray
         private void Program_Click(object sender, RoutedEventArgs e)
         {
           
-            if (onlineUdata)
+            if (onlineUpdate)
             {
                 if (XCoreData.gCilent().isConnected())
                 {
@@ -140,7 +140,7 @@ namespace LineArray
                     break;
                 case FinalConst.CMD_CL4_TOOL_DO_PROGRAM:
                    
-                    if (onlineUdata == false) break;
+                    if (onlineUpdate == false) break;
                     System.Diagnostics.Debug.WriteLine("FinalConst.CMD_CL4_TOOL_DO_PROGRAM:");
              
                     // The device names the block it wants in byte 11, so index is 0 to 255.
@@ -215,7 +215,7 @@ namespace LineArray
                 parentWindow_.ack_timer.Start();
                 parentWindow_.online_ack_timer.Start();
             }
-            onlineUdata = false;
+            onlineUpdate = false;
             ntimer.Stop();
             Tool_XCoreData.sendCMD_UpdateStop_CL4();
             Hide();
@@ -224,7 +224,7 @@ namespace LineArray
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            onlineUdata = false;
+            onlineUpdate = false;
         }
     }
 }

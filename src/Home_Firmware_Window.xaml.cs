@@ -18,7 +18,7 @@ namespace LineArray
     public partial class Home_Firmware_Window : Window
     {
 
-        private bool onlineUdata = false;
+        private bool onlineUpdate = false;
         private bool updating = false;
 
         public string P_Path = "";
@@ -68,8 +68,8 @@ namespace LineArray
         {
             this.progress.Value = 0;
             Update update = new Update();
-            onlineUdata = false;
-            setLog(update.UploadFile("*.LMCU|*.LMCU", out ReadData, out len, out onlineUdata));
+            onlineUpdate = false;
+            setLog(update.UploadFile("*.LMCU|*.LMCU", out ReadData, out len, out onlineUpdate));
         }
 
         private void setLog(String log)
@@ -98,7 +98,7 @@ namespace LineArray
                 parentWindow_.ack_timer.Start();
                 parentWindow_.online_ack_timer.Start();
             }
-            onlineUdata = false;
+            onlineUpdate = false;
             Tool.Tool_XCoreData.sendCMD_UpdateStop_Mechine();
             ntimer.Stop();
             this.Hide();
@@ -109,8 +109,8 @@ namespace LineArray
         //重新下载程序
         private void Program_Click(object sender, RoutedEventArgs e)
         {
-            // onlineUdata becomes true only through the out parameter of a file load.
-            if (onlineUdata)
+            // onlineUpdate becomes true only through the out parameter of a file load.
+            if (onlineUpdate)
             {
                 if (XCoreData.gCilent().isConnected())
             {
@@ -190,7 +190,7 @@ namespace LineArray
                 case FinalConst.CMD_MECHINE_TOOL_DO_PROGRAM:
                     {
                         // Block requests that arrive with no file loaded are ignored.
-                        if (!onlineUdata) return;
+                        if (!onlineUpdate) return;
                         Debug.WriteLine("FinalConst.CMD_TOOL_DO_PROGRAM:");
                         // The device names the block it wants in byte 11, so the index is 0 to
                         // 255. With 10 blocks, a request for block 4 shows (4 + 1) / 10 * 100 = 50
@@ -264,7 +264,7 @@ namespace LineArray
             // With nothing selected, Program is refused until a file is browsed or chosen.
             if (Firmware_Select_Cbx.SelectedIndex == -1)
             {
-                onlineUdata = false;
+                onlineUpdate = false;
             }
         }
 
@@ -274,10 +274,10 @@ namespace LineArray
             {
                 this.progress.Value = 0;
                 Update update = new Update();
-                onlineUdata = false;
+                onlineUpdate = false;
                 // The path is built as P_Path + "\" + the selected name + ".LMCU". For example,
                 // "fw" and "A1" give "fw\A1.LMCU".
-                setLog(update.UploadFile1(P_Path + "\\" + Firmware_Select_Cbx.SelectedValue+".LMCU", out ReadData, out len, out onlineUdata));
+                setLog(update.UploadFile1(P_Path + "\\" + Firmware_Select_Cbx.SelectedValue+".LMCU", out ReadData, out len, out onlineUpdate));
             }
         }
     }

@@ -39,8 +39,8 @@ namespace LineArray
 
         public void showMechine()
         {
-            mechie_Id.Content = Mechine + 1;
-            mechie_name.Content = FinalConst.StringRemoveLine(cg.name);
+            mechine_Id.Content = Mechine + 1;
+            mechine_name.Content = FinalConst.StringRemoveLine(cg.name);
             mechine_versionID.Content = FinalConst.StringRemoveLine(cg.version);
             comboBox.SelectedIndex = cg.group;
             // A mute byte of 0 is the switch on, as iRead_miface_line_mute reads it.
